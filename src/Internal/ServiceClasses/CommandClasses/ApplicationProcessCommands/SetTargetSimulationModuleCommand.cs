@@ -1,0 +1,61 @@
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects;
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects;
+
+namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.ApplicationProcessCommands;
+
+using libraries = Libraries.DataModel;
+
+/// <summary>
+/// The command class for setting simulation module.
+/// </summary>
+internal class SetTargetSimulationModuleCommand : AbstractCommand
+{
+    // Save the TargetSimulationModule instance before command execution
+    private readonly TargetSimulationModule? oldSimulationModule;
+
+    // Save the new TargetSimulationModule instance for execution
+    private readonly TargetSimulationModule? newSimulationModule;
+
+    /// <summary>
+    /// Initializes a new instance of the <see cref="SetTargetSimulationModuleCommand"/> class.
+    /// </summary>
+    /// <param name="app">The <see cref="ApplicationProcess"/> instance to modify.</param>
+    /// <param name="targetSimulationModule">The TargetSimulationModule instance.</param>
+    public SetTargetSimulationModuleCommand(ApplicationProcess app, TargetSimulationModule? targetSimulationModule)
+        : base(app)
+    {
+        this.newSimulationModule = targetSimulationModule;
+        // The previous module is captured at construction and cast to the internal type, which
+        // fails for any other implementation. Null means no module was set.
+        this.oldSimulationModule = (TargetSimulationModule?)app.TargetSimulationModule;
+    }
+
+    /// <summary>
+    /// Gets the affected <see cref="ApplicationProcess"/>.
+    /// </summary>
+    private ApplicationProcess ApplicationProcess => (ApplicationProcess)AffectedObject;
+
+    /// <summary>
+    /// Set the Target Simulation Module and the parents of new and old targetSimulationModule.
+    /// </summary>
+    protected override void InternalExecute()
+    {
+        ApplicationProcess.TargetSimulationModule = newSimulationModule;
+        // Only the new module gains the process as parent, and the old one is released. Passing
+        // the same instance as old and new would leave it with no parent.
+        newSimulationModule?.SetParent(ApplicationProcess);
+        oldSimulationModule?.SetParent(null);
+    }
+
+    /// <summary>
+    /// Set the Target Simulation Module and the parents of new and old targetSimulationModule.
+    /// </summary>
+    protected override void InternalUndo()
+    {
+        ApplicationProcess.TargetSimulationModule = oldSimulationModule;
+        // The old module is re-attached before the new one is detached. If both are the same
+        // instance, it ends up with no parent.
+        oldSimulationModule?.SetParent(ApplicationProcess);
+        newSimulationModule?.SetParent(null);
+    }
+}
