@@ -1,5 +1,4 @@
 using System.Collections.Immutable;
-using torneTec.Veos.Components.Foundation.DataModelEvents;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.VpuBase;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.VpuBase.ImmutableObjects;

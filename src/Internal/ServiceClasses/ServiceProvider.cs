@@ -111,7 +111,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
 
                 CheckVpuReadOnly(applicationProcess);
 
-                return new ApplicationProcessServices((ApplicationProcess)applicationProcess, CurrentTransaction);
+                return new ApplicationProcessServices.ApplicationProcessServices((ApplicationProcess)applicationProcess, CurrentTransaction);
             }
 
             VeosMessageForwarder.Default.Submit(new Messages.FailedToGetService(string.Format(
@@ -147,7 +147,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
 
                 CheckVpuReadOnly(targetMachine);
 
-                return new TargetMachineServices((TargetMachine)targetMachine, CurrentTransaction);
+                return new TargetMachineServices.TargetMachineServices((TargetMachine)targetMachine, CurrentTransaction);
             }
 
             VeosMessageForwarder.Default.Submit(new Messages.FailedToGetService(string.Format(

@@ -3,7 +3,6 @@ using torneTec.Veos.Components.ModelController.Exceptions;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Base;
 using torneTec.Veos.Components.ModelController.Internal.NotificationManagementClasses;
-using torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PropertyChangeValidation;
 using torneTec.Veos.Components.ModelController.Internal.TransactionManagementClasses;
 using torneTec.Veos.Components.ModelController.Messages;
 using torneTec.Veos.Components.ModelController.Properties;

@@ -1,3 +1,4 @@
+using System.Linq;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ExecutableApplicationObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.PortCommunication;
 using torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.CommunicationCommands.CommunicationPackageCommands;

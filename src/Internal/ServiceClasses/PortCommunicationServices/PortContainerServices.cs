@@ -17,7 +17,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
     {
         public PortContainerServices(IPortContainer simulationEntity,
                                      Transaction currentTransaction)
-            : base((ISimulationEntity)simulationEntity, currentTransaction)
+            : base((INamedSimulationEntity)simulationEntity, currentTransaction)
         {
 
         }
@@ -28,7 +28,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
 
         public void AddPortGroup(IPortGroup portGroup)
         {
-            this.ServiceProvider.CheckNull(portGroup);
+            ServiceProvider.CheckNull(portGroup);
             // Membership is checked by Id, so a different object carrying an Id already in the
             // container is rejected as a duplicate.
             if (!this.PortContainer.PortGroups.Contains(portGroup.Id))
@@ -48,7 +48,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
 
         public void AddPort(IPort port)
         {
-            this.ServiceProvider.CheckNull(port);
+            ServiceProvider.CheckNull(port);
             if (!this.PortContainer.Ports.Contains(port.Id))
             {
                 // The cast requires the concrete Port type, as with port groups.
@@ -63,7 +63,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
 
         public void RemovePortGroup(IPortGroup portGroup)
         {
-            this.ServiceProvider.CheckNull(portGroup);
+            ServiceProvider.CheckNull(portGroup);
             // Removal needs the Id to be present; an unknown Id only produces a message, and the
             // container is not changed.
             if (this.PortContainer.PortGroups.Contains(portGroup.Id))
@@ -79,7 +79,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
 
         public void RemovePort(IPort port)
         {
-            this.ServiceProvider.CheckNull(port);
+            ServiceProvider.CheckNull(port);
             if (this.PortContainer.Ports.Contains(port.Id))
             {
                 var command = new RemovePortCommand(this.PortContainer, (Port)port);

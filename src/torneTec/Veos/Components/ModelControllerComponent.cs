@@ -1,13 +1,11 @@
 using torneTec.Veos.Components.ApplicationCoreServices.ET;
 using torneTec.Veos.Components.Foundation;
-using torneTec.Veos.Components.Foundation.Attributes;
 using torneTec.Veos.Components.Foundation.Contracts;
 using torneTec.Veos.Components.Foundation.DependencyDeclaration.Attributes;
 using torneTec.Veos.Components.ModelController.Factories;
 using torneTec.Veos.Components.ModelController.Internal;
 using torneTec.Veos.Components.ModelController.Internal.Factories;
 using torneTec.Veos.Components.ModelController.Services;
-using torneTec.Veos.Components.ModelController.Types.Entities;
 using torneTec.Veos.Components.ValidationController.ET;
 
 namespace torneTec.Veos.Components

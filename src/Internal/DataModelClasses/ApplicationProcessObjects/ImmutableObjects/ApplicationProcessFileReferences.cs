@@ -38,25 +38,25 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.App
         internal void Copy2WorkingDirectory()
         {
             // DownloadFile goes first, ahead of the optional files and the lists.
-            DownloadFile.Assign2WorkingDirectory(WorkingDirectory);
+            FileReference.Assign2WorkingDirectory(DownloadFile, WorkingDirectory);
             if (SymbolTableFile.HasValue)
-                SymbolTableFile.Value.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(SymbolTableFile.Value, WorkingDirectory);
             if (debugSymbolFile.HasValue)
-                debugSymbolFile.Value.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(debugSymbolFile.Value, WorkingDirectory);
             if (codeCoverageFile.HasValue)
-                codeCoverageFile.Value.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(codeCoverageFile.Value, WorkingDirectory);
             if (descriptionFile.HasValue)
-                descriptionFile.Value.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(descriptionFile.Value, WorkingDirectory);
             foreach (var variableDescription in variableDescriptions)
-                variableDescription.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(variableDescription, WorkingDirectory);
             foreach (var customFile in customFiles)
-                customFile.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(customFile, WorkingDirectory);
             foreach (var customDownloadFile in customDownloadFiles)
-                customDownloadFile.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(customDownloadFile, WorkingDirectory);
             foreach (var experimentationFile in experimentationFiles)
-                experimentationFile.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(experimentationFile, WorkingDirectory);
             foreach (var xilApiMappingFile in xilApiMappingFiles)
-                xilApiMappingFile.Assign2WorkingDirectory(WorkingDirectory);
+                FileReference.Assign2WorkingDirectory(xilApiMappingFile, WorkingDirectory);
         }
 
         /// <summary>

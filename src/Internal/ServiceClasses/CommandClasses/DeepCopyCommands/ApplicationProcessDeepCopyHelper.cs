@@ -60,7 +60,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // file references is added without them.
             if (applicationProcess.FileReferences != null)
             {
-                CopyFileReferences(newApplicationProcess, applicationProcess.FileReferences, temporaryDirectoryFullPath, currentTransaction);
+                CopyFileReferences(newApplicationProcess, (ApplicationProcessFileReferences)applicationProcess.FileReferences, temporaryDirectoryFullPath, currentTransaction);
             }
 
             // Adding to the parent must come before the VPU, connector and port steps, since those
@@ -84,19 +84,19 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // it unset.
             if (applicationProcess.TargetSimulationModule != null)
             {
-                CopyTargetSimulationModule(newApplicationProcess, applicationProcess.TargetSimulationModule, currentTransaction);
+                CopyTargetSimulationModule(newApplicationProcess, (TargetSimulationModule)applicationProcess.TargetSimulationModule, currentTransaction);
             }
 
             if (applicationProcess.TargetSoftware != null)
             {
-                CopyTargetSoftware(newApplicationProcess, applicationProcess.TargetSoftware, currentTransaction);
+                CopyTargetSoftware(newApplicationProcess, (TargetSoftware)applicationProcess.TargetSoftware, currentTransaction);
             }
 
             if (applicationProcess.ExperimentConfiguration != null)
             {
                 // The configuration is built without the transaction. Only the set command below
                 // is recorded and can be undone.
-                ExperimentationConfiguration exp = CopyExperimentationConfiguration(applicationProcess.ExperimentConfiguration);
+                ExperimentationConfiguration exp = CopyExperimentationConfiguration((ExperimentationConfiguration)applicationProcess.ExperimentConfiguration);
                 SetExperimentationConfigurationCommand setExperimentationConfigurationCommand = new SetExperimentationConfigurationCommand(newApplicationProcess, exp);
                 setExperimentationConfigurationCommand.Execute(currentTransaction);
             }

@@ -72,7 +72,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Cleanup happens only when the process is not in the model, either undone or never
             // executed; otherwise only the base dispose runs.
-            if (CurrentStatus != CommandCurrentStatus.Undone && CurrentStatus != CommandCurrentStatus.NeverExecuted)
+            if (CurrentStatus != CommandCurrentStatus.Undone && CurrentStatus != CommandCurrentStatus.NotExecuted)
             {
                 base.Dispose();
                 return;

@@ -63,7 +63,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Only an undone or never-executed command owns the machine; an executed one just runs
             // the base dispose.
-            if (CurrentStatus != CommandCurrentStatus.Undone && CurrentStatus != CommandCurrentStatus.NeverExecuted)
+            if (CurrentStatus != CommandCurrentStatus.Undone && CurrentStatus != CommandCurrentStatus.NotExecuted)
             {
                 base.Dispose();
                 return;

@@ -1,6 +1,5 @@
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.PortCommunication;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ExecutableApplicationObjects;
-using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.PortCommunication.ImmutableObjects;
 using torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.BasicCommands;
 using torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.ExecutableApplicationCommands;
 using torneTec.Veos.Components.ModelController.Properties;
