@@ -1,4 +1,5 @@
 using torneTec.Veos.Components.ModelController.Services.BaseServices;
+using torneTec.Veos.Components.ModelController.Services.SimExtServices;
 using torneTec.Veos.Libraries.DataModel;
 
 namespace torneTec.Veos.Components.ModelController.Services.PortCommunicationServices
@@ -6,7 +7,7 @@ namespace torneTec.Veos.Components.ModelController.Services.PortCommunicationSer
     /// <summary>
     /// Services common to in-signals and out-signals.
     /// </summary>
-    public interface ISignalServices : INamedEntityServices
+    public interface ISignalServices : INamedEntityServices, IExtensionProviderServices
     {
         void SetTransmissionType(ApplicationPortTransmissionType transmissionType);
 
