@@ -144,7 +144,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.TransactionManagemen
         {
             Monitor.Enter(executableApplication);
             bool messageSent = false;
-            while (!IsRedoStackEmpty())
+            while (!IsRedoStackEmpty(true))
             {
                 var lastRemovedTransactions = RedoStack.Pop();
                 // && binds tighter than |, so with explicitlyUndoHiddenTransactions true the loop

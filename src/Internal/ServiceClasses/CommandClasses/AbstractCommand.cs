@@ -119,7 +119,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         // </returns>
         internal IEnumerable<ExecutedTransactionStep> GetExecutedSteps( Int32 level )
         {
-            // Level -1 means unlimited depth, since it never reaches 0 by counting down; 0 returns
+            // Level -1 means unlimited depth, since it is passed on unchanged and never reaches 0; 0 returns
             // only this command's step, and each further level adds one layer of pre and post
             // commands. Any value below -1 is reported and then thrown.
             if ( level < -1 )
@@ -134,7 +134,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     // For example, level 1 yields each pre command's own step, then this step,
                     // then each post command's own step, without their nested commands.
                     foreach ( AbstractCommand command in PreCommands )
-                        foreach ( ExecutedTransactionStep step in command.GetExecutedSteps( level - 1 ) )
+                        foreach ( ExecutedTransactionStep step in command.GetExecutedSteps( Math.Max( level - 1, -1 ) ) )
                             yield return step;
                 }
 
@@ -145,7 +145,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 if ( level != 0 )
                 {
                     foreach ( AbstractCommand command in PostCommands )
-                        foreach ( ExecutedTransactionStep step in command.GetExecutedSteps( level - 1 ) )
+                        foreach ( ExecutedTransactionStep step in command.GetExecutedSteps( Math.Max( level - 1, -1 ) ) )
                             yield return step;
                 }
             }
