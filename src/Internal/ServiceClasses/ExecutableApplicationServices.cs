@@ -532,7 +532,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
             // are already connected are never moved.
             var unconnectedConnectors = ExecutableApplication.BusConnectorContainers
                                             .SelectMany(bcc => bcc.BusConnectors)
-                                            .Where(c => c.ChannelReference == null)
+                                            .Where(c => !c.ChannelReference.HasValue)
                                             .GroupBy(c => c.Protocol);
 
             foreach (var connectorGroup in unconnectedConnectors)
