@@ -102,39 +102,39 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
         }
 
         /// <summary>
-        /// Adds a signal group; the duplicate check and the reported collection name both refer to
-        /// the in-signal collection.
+        /// Adds a signal group unless one with the same id is already among the container's signal
+        /// groups.
         /// </summary>
         public void AddSignalGroup( ISignalGroup signalGroup )
         {
             ServiceProvider.CheckNull( signalGroup );
 
-            if ( !SignalContainer.InSignals.Contains( signalGroup.Id ) )
+            if ( !SignalContainer.SignalGroups.Contains( signalGroup.Id ) )
             {
                 var addSignalGroupCommand = new ICMD.AddSignalGroupCommand( SignalContainer, (C.SignalGroup) signalGroup );
                 addSignalGroupCommand.Execute( CurrentTransaction );
             }
             else
             {
-                VeosMessageForwarder.Default.Submit( new InvalidItemIdInCollection( signalGroup.Id.ToString(), "ISignalContainer.InSignals" ) );
+                VeosMessageForwarder.Default.Submit( new InvalidItemIdInCollection( signalGroup.Id.ToString(), "ISignalContainer.SignalGroups" ) );
             }
         }
 
         /// <summary>
-        /// Removes a signal group only if its id is found in the in-signal collection.
+        /// Removes a signal group only if its id is found among the container's signal groups.
         /// </summary>
         public void RemoveSignalGroup( ISignalGroup signalGroup )
         {
             ServiceProvider.CheckNull( signalGroup );
 
-            if ( SignalContainer.InSignals.Contains( signalGroup.Id ) )
+            if ( SignalContainer.SignalGroups.Contains( signalGroup.Id ) )
             {
                 var removeSignalGroupCommand = new ICMD.RemoveSignalGroupCommand( SignalContainer, (C.SignalGroup) signalGroup );
                 removeSignalGroupCommand.Execute( CurrentTransaction );
             }
             else
             {
-                VeosMessageForwarder.Default.Submit( new InvalidItemIdInCollection( signalGroup.Id.ToString(), "IPortContainer.PortGroups" ) );
+                VeosMessageForwarder.Default.Submit( new InvalidItemIdInCollection( signalGroup.Id.ToString(), "ISignalContainer.SignalGroups" ) );
             }
         }
 
