@@ -1,4 +1,3 @@
-using torneTec.Veos.Components.ModelController.Services.SimExtServices;
 using torneTec.Veos.Libraries.DataModel;
 using ServiceProvider = torneTec.Veos.Components.ModelController.Services.IServiceProvider;
 
@@ -125,7 +124,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 services.SetFunctionModuleId("fm");
                 services.SetPeriodicState((PeriodicState)1);
                 services.SetSamplingInterval(0.01);
-                ((IExtensionProviderServices)services).SetExtensionData(extensionData);
+                services.SetExtensionData(extensionData);
                 services.SetInitialValues(new[] { 1.5, 2.5, 3.5 });
                 sp.GetOutSignalServices(outSignal).SetIsVariableSize(true);
                 sp.GetBinaryInSignalServices(binarySignal).SetMimeType("image/png");

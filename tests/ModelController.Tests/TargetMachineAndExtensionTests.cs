@@ -160,7 +160,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             provider.GetExecutableApplicationServices().AddApplicationProcess(process);
             provider.GetApplicationProcessServices(process).AddPort(port);
             provider.GetPortServices(port).AddInSignal(signal);
-            ((IExtensionProviderServices)provider.GetInSignalServices(signal)).SetExtensionData(data);
+            provider.GetInSignalServices(signal).SetExtensionData(data);
             var dictionary = provider.GetExtensionDataDictionaryServices(data);
             dictionary.SetExtensionProperty("number", 1);
             dictionary.SetExtensionProperty("text", "x");
