@@ -40,9 +40,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            // Dereferences the service's Value before HasValue is read below, so this check runs
-            // on the service object itself, not only on the configuration.
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsDaqService.Value);
+            // Checks the service slot, not its value: an absent service is handled by the HasValue
+            // test below.
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsDaqService);
 
             // Returns without creating a command when the service is absent or already has the
             // requested state. Repeated calls with the same value therefore add nothing to the
@@ -82,9 +82,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            // Same precondition as the other service setters, applied here to the RttService
-            // value.
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.RttService.Value);
+            // Same check as the other service setters, applied here to the RttService slot.
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.RttService);
 
             // Compares only Enabled. EnableTensorFlow is left as it is in the copy.
             if ((this.ApplicationProcess.ExperimentConfiguration.RttService.HasValue == false) ||
@@ -117,9 +116,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            // The TensorFlow flag lives on the RttService, so the same RttService precondition
-            // applies here as for SetRttServiceEnabled.
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.RttService.Value);
+            // The TensorFlow flag lives on the RttService, so the same RttService check applies
+            // here as for SetRttServiceEnabled.
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.RttService);
 
             // Skips when the TensorFlow flag already matches. Enabled is neither checked nor
             // changed, so TensorFlow can be toggled while the service itself is disabled.
@@ -152,7 +151,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.BusAccessService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.BusAccessService);
 
             // An absent BusAccessService or an unchanged flag is a silent no-op, with no command
             // executed.
@@ -184,7 +183,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.BypassService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.BypassService);
 
             // An absent BypassService or an unchanged flag returns early without recording
             // anything.
@@ -216,7 +215,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsModelAccessService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsModelAccessService);
 
             // An absent DsModelAccessService or an unchanged flag returns early, so no redundant
             // command is recorded.
@@ -248,7 +247,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.MotionService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.MotionService);
 
             // An absent MotionService or an unchanged flag returns early without recording
             // anything.
@@ -280,7 +279,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsAnimationService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.DsAnimationService);
 
             // An absent DsAnimationService or an unchanged flag returns early without recording
             // anything.
@@ -312,7 +311,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
         {
             // Checks
             ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration);
-            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.XcpService.Value);
+            ServiceProvider.CheckNull(this.ApplicationProcess.ExperimentConfiguration.XcpService);
 
             // An absent XcpService or an unchanged flag returns early, leaving the transaction
             // untouched.
