@@ -1,5 +1,6 @@
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.TargetMachineObjects;
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.VpuBase;
 using torneTec.Veos.Libraries.DataModel;
 
 namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.ApplicationProcessCommands;
@@ -38,10 +39,10 @@ internal class SetIsReadOnlyCommand : AbstractCommand
         }
         else
         {
-            // Any affected object that is not an ApplicationProcess is assumed to be a
-            // TargetMachine. Any other IVpu makes this cast throw.
-            var targetMachine = (TargetMachine)AffectedObject;
-            targetMachine.IsReadOnly = newIsReadOnly;
+            // Target machines and simulator extensions (PmSimExtServices) set the flag through
+            // their common Vpu base.
+            var vpu = (Vpu)AffectedObject;
+            vpu.IsReadOnly = newIsReadOnly;
         }
     }
 
@@ -56,10 +57,9 @@ internal class SetIsReadOnlyCommand : AbstractCommand
         }
         else
         {
-            // This uses the same assumption as execute: anything other than an ApplicationProcess
-            // must be a TargetMachine.
-            var targetMachine = (TargetMachine)AffectedObject;
-            targetMachine.IsReadOnly = oldIsReadOnly;
+            // Same as execute: any other VPU is reset through the Vpu base.
+            var vpu = (Vpu)AffectedObject;
+            vpu.IsReadOnly = oldIsReadOnly;
         }
     }
 }

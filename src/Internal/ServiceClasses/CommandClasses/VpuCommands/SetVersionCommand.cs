@@ -1,6 +1,7 @@
 using System;
 
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects;
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.SimulatorExtensionObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.TargetMachineObjects;
 using torneTec.Veos.Libraries.DataModel;
 
@@ -34,8 +35,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// </summary>
         protected override void InternalExecute()
         {
-            // Vpu types other than ApplicationProcess and TargetMachine are silently ignored, so
-            // execute and undo do nothing for them.
+            // Application processes, target machines and simulator extensions carry a version.
             switch (this.AffectedObject)
             {
                 case ApplicationProcess applicationProcess:
@@ -43,6 +43,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     break;
                 case TargetMachine targetMachine:
                     targetMachine.Version = this.newVersion;
+                    break;
+                case SimulatorExtension simulatorExtension:
+                    simulatorExtension.Version = this.newVersion;
                     break;
             }
         }
@@ -60,6 +63,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     break;
                 case TargetMachine targetMachine:
                     targetMachine.Version = this.oldVersion;
+                    break;
+                case SimulatorExtension simulatorExtension:
+                    simulatorExtension.Version = this.oldVersion;
                     break;
             }
         }
