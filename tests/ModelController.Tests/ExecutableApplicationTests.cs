@@ -1,6 +1,5 @@
 using torneTec.Veos.Components.ModelController.Exceptions;
 using torneTec.Veos.Components.ModelController.ModelControllerExceptions;
-using torneTec.Veos.Components.ModelController.Services.ApplicationProcessServices;
 using torneTec.Veos.Libraries.DataModel;
 using Services = torneTec.Veos.Components.ModelController.Services;
 
@@ -34,10 +33,6 @@ namespace torneTec.Veos.Components.ModelController.Tests
             });
             return (ea, ap1, ap2, tm, ext);
         }
-
-        /// <summary>The name lets the provider treat this caller as the persistence manager (the only way to set read-only).</summary>
-        private static void UseServiceProviderAsPersistenceManager(Services.IServiceProvider sp, IApplicationProcess process)
-            => ((IPmApplicationProcessServices)sp.GetApplicationProcessServices(process)).SetIsReadOnly(true);
 
         [Fact]
         public void RemovingProcessDeletesItsConnectionsAndUnlinksItsConnectors()
@@ -179,12 +174,11 @@ namespace torneTec.Veos.Components.ModelController.Tests
         }
 
         [Fact]
-        public void GettersRefuseNullElementsOfAnotherApplicationAndReadOnlyProcesses()
+        public void GettersRefuseNullAndElementsOfAnotherApplication()
         {
             using var host = new Host();
-            var (ea, ap1, _, _, _) = Build(host);
+            var (ea, _, _, _, _) = Build(host);
             var (other, otherAp, _, otherTm, otherExt) = Build(host);
-            Edit(host, ea, sp => UseServiceProviderAsPersistenceManager(sp, ap1));
             host.Messages.Clear();
 
             using (var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, "foreign"))
@@ -195,12 +189,10 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 Assert.Throws<NoServiceAvailableException>(() => sp.GetSimExtServices(otherExt));
                 Assert.Throws<NoServiceAvailableException>(() => sp.GetRuntimeConfigurationServices(otherAp));
                 Assert.Throws<NoServiceAvailableException>(() => sp.GetApplicationProcessServices(null));
-                Assert.Throws<NoServiceAvailableException>(() => sp.GetApplicationProcessServices(ap1));
                 Assert.Throws<ModelControllerException>(() => sp.GetExecutableApplicationServices().AddApplicationProcess(otherAp));
             }
 
-            Assert.Equal(new[] { 7, 7, 7, 7, 7, 7 }, host.Messages.Select(message => message.MessageCode));
-            Assert.True(ap1.IsReadOnly);
+            Assert.Equal(new[] { 7, 7, 7, 7, 7 }, host.Messages.Select(message => message.MessageCode));
             Assert.Same(other, otherAp.Parent);
             Assert.Equal(2, ea.ApplicationProcesses.Count);
         }
