@@ -1,5 +1,4 @@
 using torneTec.Veos.Components.ModelController.Exceptions;
-using IServiceProvider = torneTec.Veos.Components.ModelController.Services.IServiceProvider;
 using torneTec.Veos.Libraries.DataModel;
 
 namespace torneTec.Veos.Components.ModelController.Tests
@@ -21,7 +20,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var configuration = Configuration(host);
             var importOptions = immutables.CreateImportOptions("-O2", "-std=c++17");
 
-            Edit(host, ea, "configure", services =>
+            host.Edit(ea, "configure", services =>
             {
                 var processServices = services.GetApplicationProcessServices(process);
                 processServices.SetApplicationProcessKind(ApplicationProcessKind.Rtap);
@@ -47,7 +46,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Equal(42u, process.ModelConfigurationId);
             Assert.Same(importOptions, process.ImportOptions.Value);
 
-            Edit(host, ea, "reset", services => services.GetApplicationProcessServices(process).ResetImportOptions());
+            host.Edit(ea, "reset", services => services.GetApplicationProcessServices(process).ResetImportOptions());
             Assert.False(process.ImportOptions.HasValue);
 
             host.ModelController.ServiceFactory.GetTransactionManager(ea).UndoLastTransaction();
@@ -60,9 +59,9 @@ namespace torneTec.Veos.Components.ModelController.Tests
             using var host = new Host();
             var (ea, process) = AddProcess(host);
             var original = Configuration(host);
-            Edit(host, ea, "configure", services => services.GetApplicationProcessServices(process).SetExperimentationConfiguration(original));
+            host.Edit(ea, "configure", services => services.GetApplicationProcessServices(process).SetExperimentationConfiguration(original));
 
-            Edit(host, ea, "bypass off", services => services.GetSmartServiceConfigurationServices(process).SetBypassServiceEnabled(false));
+            host.Edit(ea, "bypass off", services => services.GetSmartServiceConfigurationServices(process).SetBypassServiceEnabled(false));
 
             var toggled = process.ExperimentConfiguration;
             Assert.NotSame(original, toggled);
@@ -71,7 +70,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(process, toggled.BypassService.Value.Parent);
             Assert.True(original.BypassService.Value.Enabled);
 
-            Edit(host, ea, "all others", services =>
+            host.Edit(ea, "all others", services =>
             {
                 var smart = services.GetSmartServiceConfigurationServices(process);
                 smart.SetDsDaqServiceEnabled(false);
@@ -109,7 +108,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
         {
             using var host = new Host();
             var (ea, process) = AddProcess(host);
-            Edit(host, ea, "configure", services => services.GetApplicationProcessServices(process).SetExperimentationConfiguration(Configuration(host)));
+            host.Edit(ea, "configure", services => services.GetApplicationProcessServices(process).SetExperimentationConfiguration(Configuration(host)));
 
             using var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, "nine");
             var processServices = transaction.ServiceProvider.GetApplicationProcessServices(process);
@@ -127,7 +126,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var importOptions = immutables.CreateImportOptions("-O2", "");
             var partial = immutables.CreateExperimentationConfiguration(immutables.CreateDsDaqService(true), null, null, null,
                 immutables.CreateRttService(0.001), null, immutables.CreateDsModelAccessService(3), null);
-            Edit(host, ea, "configure", services =>
+            host.Edit(ea, "configure", services =>
             {
                 services.GetApplicationProcessServices(process).SetExperimentationConfiguration(partial);
                 services.GetApplicationProcessServices(process).SetImportOptions(importOptions);
@@ -135,7 +134,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var transactions = host.ModelController.ServiceFactory.GetTransactionManager(ea);
             int undoDepth = transactions.GetUndoStackDescriptions().Length;
 
-            Edit(host, ea, "unchanged", services =>
+            host.Edit(ea, "unchanged", services =>
             {
                 var processServices = services.GetApplicationProcessServices(process);
                 processServices.SetApplicationProcessKind(process.ApplicationProcessKind);
@@ -167,7 +166,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
         {
             var ea = host.ModelController.EntityFactory.CreateExecutableApplication();
             var process = host.ModelController.EntityFactory.CreateApplicationProcess();
-            Edit(host, ea, "add", services => services.GetExecutableApplicationServices().AddApplicationProcess(process));
+            host.Edit(ea, "add", services => services.GetExecutableApplicationServices().AddApplicationProcess(process));
             return (ea, process);
         }
 
@@ -177,13 +176,6 @@ namespace torneTec.Veos.Components.ModelController.Tests
             return f.CreateExperimentationConfiguration(f.CreateDsDaqService(true), f.CreateMotionService(), f.CreateBypassService(1, 4711),
                 f.CreateBusAccessService(), f.CreateRttService(0.001), f.CreateXcpService(1234, Array.Empty<IMemorySegment>()),
                 f.CreateDsModelAccessService(3), f.CreateDsAnimationService());
-        }
-
-        private static void Edit(Host host, IExecutableApplication ea, string description, Action<IServiceProvider> edit)
-        {
-            using var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, description);
-            edit(transaction.ServiceProvider);
-            transaction.Commit();
         }
     }
 }

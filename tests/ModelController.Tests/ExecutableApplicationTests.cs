@@ -1,20 +1,11 @@
 using torneTec.Veos.Components.ModelController.Exceptions;
 using torneTec.Veos.Components.ModelController.ModelControllerExceptions;
 using torneTec.Veos.Libraries.DataModel;
-using Services = torneTec.Veos.Components.ModelController.Services;
 
 namespace torneTec.Veos.Components.ModelController.Tests
 {
     public class ExecutableApplicationTests
     {
-        /// <summary>Runs one edit in its own committed transaction.</summary>
-        private static void Edit(Host host, IExecutableApplication ea, Action<Services.IServiceProvider> edit)
-        {
-            using var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, "edit");
-            edit(transaction.ServiceProvider);
-            transaction.Commit();
-        }
-
         /// <summary>An application with two processes, a target machine and an extension.</summary>
         private static (IExecutableApplication Ea, IApplicationProcess Ap1, IApplicationProcess Ap2, ITargetMachine Tm, ISimulatorExtension Ext) Build(Host host)
         {
@@ -23,7 +14,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var (ap1, ap2) = (factory.CreateApplicationProcess(), factory.CreateApplicationProcess());
             var tm = factory.CreateTargetMachine();
             var ext = factory.CreateSimulatorExtension();
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 var services = sp.GetExecutableApplicationServices();
                 services.AddApplicationProcess(ap1);
@@ -45,7 +36,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var inSignal = factory.CreateInSignal<double>();
             var (cluster, channel, connector) = (factory.CreateBusCluster(), factory.CreateBusChannel(), factory.CreateBusConnector());
             ISignalConnection connection = null;
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(ap1).AddPort(outPort);
                 sp.GetApplicationProcessServices(ap2).AddPort(inPort);
@@ -61,7 +52,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(connection, inSignal.SignalConnectionReference.Value);
             Assert.Same(channel, connector.ChannelReference.Value);
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 var services = sp.GetExecutableApplicationServices();
                 services.RemoveApplicationProcess(ap1);
@@ -89,7 +80,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             IProcessMetaData ProcessMeta() => immutables.CreateProcessMetaData(DateTime.UtcNow, "me", "vpu", "tool", DateTime.UtcNow, "type", "1.0", new string[0], new string[0]);
             var (apMeta, tmMeta, extMeta) = (ProcessMeta(), ProcessMeta(), ProcessMeta());
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 var services = sp.GetExecutableApplicationServices();
                 services.SetName("  System  ");
@@ -135,7 +126,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var first = host.ModelController.ImmutableFactory.CreateRuntimeConfiguration(0.1, 2.0, true);
             var second = host.ModelController.ImmutableFactory.CreateRuntimeConfiguration(0.2, 3.0, false);
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetRuntimeConfigurationServices(ap1).SetRuntimeConfiguration(first);
                 sp.GetRuntimeConfigurationServices(tm).SetRuntimeConfiguration(first);
@@ -143,11 +134,11 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(first, ap1.RuntimeConfiguration.Value);
             Assert.Same(tm, first.Parent);
 
-            Edit(host, ea, sp => sp.GetRuntimeConfigurationServices(tm).SetRuntimeConfiguration(second));
+            host.Edit(ea, "edit", sp => sp.GetRuntimeConfigurationServices(tm).SetRuntimeConfiguration(second));
             Assert.Same(second, tm.RuntimeConfiguration.Value);
             Assert.Same(tm, second.Parent);
 
-            Edit(host, ea, sp => sp.GetRuntimeConfigurationServices(ap1).ResetRuntimeConfiguration());
+            host.Edit(ea, "edit", sp => sp.GetRuntimeConfigurationServices(ap1).ResetRuntimeConfiguration());
             Assert.False(ap1.RuntimeConfiguration.HasValue);
         }
 
@@ -159,7 +150,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var (ea, ap1, _, tm, ext) = Build(host);
             host.Messages.Clear();
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 var services = sp.GetExecutableApplicationServices();
                 services.AddApplicationProcess(factory.CreateApplicationProcess(ap1.Id));
@@ -202,14 +193,14 @@ namespace torneTec.Veos.Components.ModelController.Tests
         {
             using var host = new Host();
             var (ea, ap1, _, _, _) = Build(host);
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetExecutableApplicationServices().SetFileSystemIdentifier("system");
                 sp.GetApplicationProcessServices(ap1).SetFileSystemIdentifier("process");
             });
             host.Messages.Clear();
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetExecutableApplicationServices().SetFileSystemIdentifier("sys/tem");
                 sp.GetApplicationProcessServices(ap1).SetFileSystemIdentifier("pro*cess");

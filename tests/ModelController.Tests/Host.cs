@@ -2,7 +2,9 @@ using torneTec.Veos.Components;
 using torneTec.Veos.Components.ApplicationCoreServices;
 using torneTec.Veos.Components.ApplicationCoreServices.Environment;
 using torneTec.Veos.Components.ValidationController;
+using torneTec.Veos.Libraries.DataModel;
 using torneTec.Veos.Libraries.VeosCore.MessageHandling;
+using IServiceProvider = torneTec.Veos.Components.ModelController.Services.IServiceProvider;
 
 [assembly: CollectionBehavior(DisableTestParallelization = true)]
 
@@ -30,6 +32,19 @@ namespace torneTec.Veos.Components.ModelController.Tests
         public IModelController ModelController { get; }
 
         public List<VeosBaseMessage> Messages { get; } = new List<VeosBaseMessage>();
+
+        /// <summary>
+        /// Runs one edit in its own transaction on <paramref name="ea"/>, committed unless told otherwise.
+        /// </summary>
+        public void Edit(IExecutableApplication ea, string description, Action<IServiceProvider> edit, bool commit = true, bool hidden = false)
+        {
+            using var transaction = this.ModelController.ServiceFactory.GetTransaction(ea, true, description, hidden);
+            edit(transaction.ServiceProvider);
+            if (commit)
+            {
+                transaction.Commit();
+            }
+        }
 
         public void Dispose()
         {

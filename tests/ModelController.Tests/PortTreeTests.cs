@@ -1,5 +1,4 @@
 using torneTec.Veos.Libraries.DataModel;
-using ServiceProvider = torneTec.Veos.Components.ModelController.Services.IServiceProvider;
 
 namespace torneTec.Veos.Components.ModelController.Tests
 {
@@ -15,7 +14,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             IPortGroup group = factory.CreatePortGroup(), nestedGroup = factory.CreatePortGroup();
             ISimulatorExtension extension = factory.CreateSimulatorExtension();
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 sp.GetApplicationProcessServices(process).AddPortGroup(group);
@@ -34,7 +33,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(process, nestedGroup.ParentProcess);
             Assert.Same(extension, extensionPort.ParentProcess);
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).RemovePort(port);
                 sp.GetPortGroupServices(group).RemovePortGroup(nestedGroup);
@@ -60,7 +59,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var outSignal = factory.CreateOutSignal<int>();
             var binarySignal = factory.CreateBinaryInSignal();
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 var portServices = sp.GetPortServices(port);
@@ -79,7 +78,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(process, nestedGroup.ParentProcess);
             Assert.Equal(new IInSignal[] { intSignal, binarySignal, doubleSignal }, port.GetInSignalsRecursively());
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetPortServices(port).RemoveInSignal(intSignal);
                 sp.GetPortServices(port).RemoveOutSignal(outSignal);
@@ -102,7 +101,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var outSignal = factory.CreateOutSignal<int>();
             var binarySignal = factory.CreateBinaryInSignal();
             var extensionData = factory.CreateExtensionDataDictionary();
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 sp.GetPortServices(port).AddInSignal(signal);
@@ -110,7 +109,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 sp.GetPortServices(port).AddInSignal(binarySignal);
             });
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 var services = sp.GetInSignalServices(signal);
                 services.SetTransmissionType((ApplicationPortTransmissionType)1);
@@ -142,7 +141,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.True(outSignal.IsVariableSize);
             Assert.Equal("image/png", binarySignal.MimeType);
 
-            Edit(host, ea, sp => sp.GetInSignalServices(signal).ResetSamplingInterval());
+            host.Edit(ea, "edit", sp => sp.GetInSignalServices(signal).ResetSamplingInterval());
             Assert.Null(signal.SamplingInterval);
         }
 
@@ -155,14 +154,14 @@ namespace torneTec.Veos.Components.ModelController.Tests
             IPort port = factory.CreatePort();
             ISignalGroup group = factory.CreateSignalGroup();
             var signal = factory.CreateInSignal<int>();
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 sp.GetPortServices(port).AddInSignal(signal);
                 sp.GetPortServices(port).AddSignalGroup(group);
             });
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(factory.CreatePort(port.Id));
                 sp.GetApplicationProcessServices(process).RemovePortGroup(factory.CreatePortGroup());
@@ -186,26 +185,26 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var (ea, process) = AddProcess(host);
             IPort port = host.ModelController.EntityFactory.CreatePort();
             var signal = host.ModelController.EntityFactory.CreateInSignal<int>();
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 sp.GetPortServices(port).AddInSignal(signal);
             });
 
-            Edit(host, ea, sp => sp.GetInSignalServices(signal).SetNumberOfElements(3));
+            host.Edit(ea, "edit", sp => sp.GetInSignalServices(signal).SetNumberOfElements(3));
             Assert.Equal(new[] { 0, 0, 0 }, signal.InitialValues);
-            Edit(host, ea, sp => sp.GetInSignalServices(signal).SetInitialValues(new[] { 7 }));
+            host.Edit(ea, "edit", sp => sp.GetInSignalServices(signal).SetInitialValues(new[] { 7 }));
             Assert.Equal(new[] { 7, 0, 0 }, signal.InitialValues);
-            Edit(host, ea, sp => sp.GetInSignalServices(signal).SetNumberOfElements(2));
+            host.Edit(ea, "edit", sp => sp.GetInSignalServices(signal).SetNumberOfElements(2));
             Assert.Equal(new[] { 7, 0 }, signal.InitialValues);
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetInSignalServices(signal).SetIsVariableSize(true);
                 sp.GetInSignalServices(signal).SetInitialValues(new[] { 4 });
             });
             Assert.Equal(new[] { 4 }, signal.InitialValues);
-            Edit(host, ea, sp => sp.GetInSignalServices(signal).SetInitialValues(new[] { 1, 2, 3 }));
+            host.Edit(ea, "edit", sp => sp.GetInSignalServices(signal).SetInitialValues(new[] { 1, 2, 3 }));
             Assert.Equal(new[] { 1, 2 }, signal.InitialValues);
         }
 
@@ -217,14 +216,14 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var factory = host.ModelController.EntityFactory;
             IPort port = factory.CreatePort();
             ISignalGroup group = factory.CreateSignalGroup(), nestedGroup = factory.CreateSignalGroup();
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetApplicationProcessServices(process).AddPort(port);
                 sp.GetPortServices(port).AddSignalGroup(group);
                 sp.GetSignalGroupServices(group).AddSignalGroup(nestedGroup);
             });
 
-            Edit(host, ea, sp =>
+            host.Edit(ea, "edit", sp =>
             {
                 sp.GetSignalGroupServices(group).RemoveSignalGroup(nestedGroup);
                 sp.GetPortServices(port).RemoveSignalGroup(group);
@@ -245,15 +244,8 @@ namespace torneTec.Veos.Components.ModelController.Tests
         {
             var ea = host.ModelController.EntityFactory.CreateExecutableApplication();
             var process = host.ModelController.EntityFactory.CreateApplicationProcess();
-            Edit(host, ea, sp => sp.GetExecutableApplicationServices().AddApplicationProcess(process));
+            host.Edit(ea, "edit", sp => sp.GetExecutableApplicationServices().AddApplicationProcess(process));
             return (ea, process);
-        }
-
-        private static void Edit(Host host, IExecutableApplication ea, Action<ServiceProvider> edit)
-        {
-            using var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, "edit");
-            edit(transaction.ServiceProvider);
-            transaction.Commit();
         }
     }
 }

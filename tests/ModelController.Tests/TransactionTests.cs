@@ -174,7 +174,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var connector = entities.CreateBusConnector();
             var cluster = entities.CreateBusCluster();
             var channel = entities.CreateBusChannel();
-            Edit(host, ea, "build", services =>
+            host.Edit(ea, "build", services =>
             {
                 services.GetExecutableApplicationServices().AddApplicationProcess(process);
                 services.GetExecutableApplicationServices().AddBusCluster(cluster);
@@ -189,7 +189,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             provider.Subscribe(connectorAllLevels);
             provider.Subscribe(channelOnly);
 
-            Edit(host, ea, "connect", services => services.GetBusConnectorChannelServices(connector, channel).Connect());
+            host.Edit(ea, "connect", services => services.GetBusConnectorChannelServices(connector, channel).Connect());
 
             Assert.Same(channel, connector.ChannelReference.Value);
             var connectorStep = Step(ChangeTypesEnum.Change, connector, process);
@@ -200,30 +200,20 @@ namespace torneTec.Veos.Components.ModelController.Tests
 
             provider.Subscribe(new Listener(typeof(IBusConnector), -2));
             Assert.Throws<InvalidStepLevelException>(
-                () => Edit(host, ea, "disconnect", services => services.GetBusConnectorChannelServices(connector, channel).Disconnect()));
+                () => host.Edit(ea, "disconnect", services => services.GetBusConnectorChannelServices(connector, channel).Disconnect()));
             Assert.Contains(host.Messages, m => m.MessageCode == 11);
         }
 
         private static IApplicationProcess AddProcess(Host host, IExecutableApplication ea, string description, bool commit = true, bool hidden = false)
         {
             var process = host.ModelController.EntityFactory.CreateApplicationProcess();
-            Edit(host, ea, description, services => services.GetExecutableApplicationServices().AddApplicationProcess(process), commit, hidden);
+            host.Edit(ea, description, services => services.GetExecutableApplicationServices().AddApplicationProcess(process), commit, hidden);
             return process;
         }
 
         private static void Rename(Host host, IExecutableApplication ea, IApplicationProcess process, string name)
         {
-            Edit(host, ea, "rename", services => services.GetApplicationProcessServices(process).SetName(name));
-        }
-
-        private static void Edit(Host host, IExecutableApplication ea, string description, Action<Services.IServiceProvider> edit, bool commit = true, bool hidden = false)
-        {
-            using var transaction = host.ModelController.ServiceFactory.GetTransaction(ea, true, description, hidden);
-            edit(transaction.ServiceProvider);
-            if (commit)
-            {
-                transaction.Commit();
-            }
+            host.Edit(ea, "rename", services => services.GetApplicationProcessServices(process).SetName(name));
         }
 
         private static (ChangeTypesEnum, ISimulationObject, ISimulationEntity) Step(ChangeTypesEnum type, ISimulationObject affected, ISimulationEntity parent)
