@@ -187,7 +187,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
         /// "Target" with port "In" (in-signals Speed: double, Count: int, Flag: bool) and port "Echo"
         /// (out-signal Flag: bool). Out-signals get one element, as in-signals have.
         /// </summary>
-        private sealed class Model
+        internal sealed class Model
         {
             private readonly Host host;
 

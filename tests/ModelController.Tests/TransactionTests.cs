@@ -165,6 +165,45 @@ namespace torneTec.Veos.Components.ModelController.Tests
         }
 
         [Fact]
+        public void ListenerGetsEachStepOnceWhenOneObjectChangesTwiceInATransaction()
+        {
+            using var host = new Host();
+            var m = new ConnectionTests.Model(host);
+            var userPackage = host.ModelController.EntityFactory.CreateCommunicationPackage();
+            host.Edit(m.Ea, "package", services => services.GetExecutableApplicationServices().AddCommunicationPackage(userPackage));
+            var listener = new Listener(typeof(ISimulationObject), -1);
+            host.ModelController.ServiceFactory.GetNotificationProvider(m.Ea).Subscribe(listener);
+
+            ISignalConnection connection = null;
+            host.Edit(m.Ea, "connect and move", services =>
+            {
+                connection = services.GetSignalConnectionServices(m.OutSpeed, m.InSpeed).Connect();
+                services.GetSignalConnectionServices(m.OutSpeed, m.InSpeed).MoveTo(userPackage);
+            });
+
+            Assert.Same(userPackage, connection.Parent);
+            var steps = Assert.Single(listener.Calls);
+            Assert.Equal(steps.Distinct().Count(), steps.Count);
+            Assert.Single(steps, s => s.Item2 == connection && s.Item1 == ChangeTypesEnum.Add);
+            Assert.Contains(Step(ChangeTypesEnum.Add, connection, userPackage), steps);
+        }
+
+        [Fact]
+        public void ExplicitUndoReachesAHiddenEntryThatPlainUndoLeaves()
+        {
+            using var host = new Host();
+            var ea = host.ModelController.EntityFactory.CreateExecutableApplication();
+            var manager = host.ModelController.ServiceFactory.GetTransactionManager(ea);
+            AddProcess(host, ea, "hidden", hidden: true);
+
+            manager.UndoLastTransaction();
+            Assert.Single(ea.ApplicationProcesses);
+            manager.UndoLastTransaction(true);
+            Assert.Empty(ea.ApplicationProcesses);
+            Assert.Equal(new[] { "hidden" }, manager.GetRedoStackDescriptions(true));
+        }
+
+        [Fact]
         public void ListenerFiltersSelectEntityKindAndLevelAndRejectLevelsBelowMinusOne()
         {
             using var host = new Host();

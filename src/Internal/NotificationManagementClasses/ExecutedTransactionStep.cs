@@ -67,13 +67,11 @@ internal class ExecutedTransactionStep : IExecutedTransactionStep
     /// <inheritdoc/>
     public override int GetHashCode()
     {
-        // The hash also mixes in AffectedParent, so equal steps with different parents can hash
-        // differently; hash-based lookups then see them as distinct.
+        // The hash uses the same fields as Equals, so equal steps hash alike.
         var hashCode = (int)this.ChangeType;
-        // Multiplying by the odd prime 397 before each XOR spreads the fields so swapped values
+        // Multiplying by the odd prime 397 before the XOR spreads the fields so swapped values
         // rarely collide; a null field contributes 0.
         hashCode = (hashCode * 397) ^ (this.AffectedObject?.GetHashCode() ?? 0);
-        hashCode = (hashCode * 397) ^ (this.AffectedParent?.GetHashCode() ?? 0);
         return hashCode;
     }
 }

@@ -110,8 +110,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.TransactionManagemen
             var messageSent = false;
             // Hidden entries on top are undone silently until one visible entry is undone, so one
             // call undoes exactly one visible step plus any hidden steps above it. Hidden entries
-            // left alone at the bottom are never reached by this loop.
-            while(!messageSent && !IsUndoStackEmpty())
+            // left alone at the bottom are reached only by an explicit call.
+            while(!messageSent && !IsUndoStackEmpty(explicitlyUndoHiddenTransactions))
             {
                 var lastTransaction = UndoStack.Pop();
                 // Entries are stored reversed, so iterating in list order undoes the newest
