@@ -31,8 +31,6 @@ namespace torneTec.Veos.Libraries.DataModel
     {
         User,
         Standard,
-        Ethernet,
-        Bus,
         StandardLegacy,
         CommunicationPackageProvider,
     }

@@ -94,6 +94,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 receiverA = this.AddProcess(services, "ReceiverA", false);
                 Connect(services, sender, receiverA);
                 this.SetFileReferences(services, sender);
+                this.SetFileReferences(services, receiverA);
                 services.GetBusConnectorChannelServices(sender.BusConnectors.Single(), this.AddChannel(services)).Connect();
                 services.GetExecutableApplicationServices().AddTargetMachine(machine);
                 services.GetTargetMachineServices(machine).SetName("Machine");
@@ -114,10 +115,17 @@ namespace torneTec.Veos.Components.ModelController.Tests
 
             using (var transaction = this.Mc.ServiceFactory.GetTransaction(b, true, "import"))
             {
-                transaction.ServiceProvider.GetExecutableApplicationServices().ImportOrReplaceVpus(new[] { sender }, new[] { machine }, Array.Empty<ISimulatorExtension>());
+                transaction.ServiceProvider.GetExecutableApplicationServices().ImportOrReplaceVpus(new[] { sender, receiverA }, new[] { machine }, Array.Empty<ISimulatorExtension>());
                 transaction.Commit();
             }
 
+            // The two imported processes are connected again in B's standard package, under the
+            // connection's id in A.
+            ISignalConnection connectionA = receiverA.Ports.Single().InSignals.Single().SignalConnectionReference.Value;
+            ISignalConnection rebuilt = b.ApplicationProcesses[receiverA.Id].Ports.Single().InSignals.Single().SignalConnectionReference.Value;
+            Assert.Equal(connectionA.Id, rebuilt.Id);
+            Assert.Same(b.StandardCommunicationPackage.Value, rebuilt.Parent);
+            Assert.Same(b.ApplicationProcesses[sender.Id].Ports.Single().OutSignals.Single(), rebuilt.OutSignalReference.Value);
             IApplicationProcess copy = b.ApplicationProcesses[sender.Id];
             Assert.NotSame(sender, copy);
             Assert.NotSame(oldSender, copy);

@@ -115,10 +115,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             switch (communicationPackage.PackageType)
             {
-                // Ethernet uses the target's standard package. A protocol mismatch returns null so
-                // the caller can report the connection. A target without a standard package falls
-                // through and gets a new package.
-                case CommunicationPackageType.Ethernet:
+                // The standard package maps to the target's standard package. A protocol mismatch
+                // returns null so the caller can report the connection. A target without a standard
+                // package falls through and gets a new standard package.
+                case CommunicationPackageType.Standard:
                     if (newParent.StandardCommunicationPackage.HasValue)
                     {
                         if (newParent.StandardCommunicationPackage.Value.Protocol == communicationPackage.Protocol)
@@ -133,9 +133,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
                     break;
 
-                // A bus is matched by name. Same name with a different protocol returns null. No
-                // match falls through and a new package is created.
-                case CommunicationPackageType.Bus:
+                // A user package is matched by name. Same name with a different protocol returns
+                // null. No match falls through and a new package is created.
+                case CommunicationPackageType.User:
                     var existingBus =
                         newParent.CommunicationPackages.FirstOrDefault(c => c.Name == communicationPackage.Name);
 
@@ -154,7 +154,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     break;
 
                 default:
-                    // Only Ethernet and Bus packages can be resolved or created here.
+                    // Only Standard and User packages can be resolved or created here.
                     throw new ArgumentOutOfRangeException();
             }
 
@@ -196,9 +196,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             setCommunicationTypeUpdateNameAndProtocolCommand.Execute(currentTransaction);
 
-            // Only for a bus is the source name applied again after the type command has run. This
-            // keeps the bus matchable by name in GetCorrespondingPackageInResultSystem.
-            if (communicationPackage.PackageType == CommunicationPackageType.Bus)
+            // Only for a user package is the source name applied again after the type command has
+            // run. This keeps it matchable by name in GetCorrespondingPackageInResultSystem.
+            if (communicationPackage.PackageType == CommunicationPackageType.User)
             {
                 var setNamedEntityNameCommand =
                     new SetNamedEnitityNameCommand(resultCommunicationPackage, communicationPackage.Name);
