@@ -11,6 +11,7 @@ namespace torneTec.Veos.Libraries.DataModel
 
     public interface ISimulatorExtensionFileReferences : IImmutableObject, IChildSimulationObject<ISimulatorExtension>
     {
+        ISimulationObjectNullable<IFileReference> DescriptionFile { get; }
         IReadOnlyObjectCollection<IFileReference> ResourceFiles { get; }
     }
 

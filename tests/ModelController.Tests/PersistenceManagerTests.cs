@@ -18,6 +18,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var model = new Model(host);
             string description = WriteFile(host, "process.vpu");
             string machineDescription = WriteFile(host, "machine.xml");
+            var extensionDescription = host.ModelController.ImmutableFactory.CreateFileReference(WriteFile(host, "extension.xml"), new[] { "desc" });
 
             using (var transaction = host.ModelController.ServiceFactory.GetTransaction(model.Ea, true, "pm"))
             {
@@ -30,6 +31,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 pm.Machine.SetVersion("7.2");
                 pm.Extension.SetIsReadOnly(true);
                 pm.Extension.SetVersion("7.3");
+                pm.Extension.SetDescriptionFile(extensionDescription);
                 pm.Package.SetPackageType(CommunicationPackageType.Standard);
                 pm.Package.SetProtocol(CommunicationProtocol.Tcp);
                 pm.Package.AddSignalConnection(model.ConnectionId, model.Out, model.In);
@@ -44,6 +46,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             AssertCopiedInto(model.Machine.FileReferences.MachineApplicationFiles.Single(), model.Machine.FileReferences.DescriptionFile.Value, machineDescription);
             Assert.True(model.Extension.IsReadOnly);
             Assert.Equal("7.3", model.Extension.Version);
+            Assert.Same(extensionDescription, model.Extension.FileReferences.DescriptionFile.Value);
             Assert.Equal(CommunicationPackageType.Standard, model.Package.PackageType);
             Assert.Equal("VEOS-STANDARD", model.Package.Name);
             Assert.Same(model.Package, model.Ea.StandardCommunicationPackage.Value);
@@ -61,6 +64,11 @@ namespace torneTec.Veos.Components.ModelController.Tests
 
             Assert.Equal(CommunicationPackageType.User, model.Package.PackageType);
             Assert.Equal("  Free name ", model.Package.Name);
+
+            var manager = host.ModelController.ServiceFactory.GetTransactionManager(model.Ea);
+            manager.UndoLastTransaction();
+            manager.UndoLastTransaction();
+            Assert.False(model.Extension.FileReferences.DescriptionFile.HasValue);
         }
 
         [Fact]

@@ -1,3 +1,4 @@
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Base;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Base.ImmutableObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Collections;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.VpuBase.ImmutableObjects;
@@ -6,6 +7,8 @@ using System.Collections.Generic;
 
 namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.SimulatorExtensionObjects.ImmutableObjects {
 	internal class SimulatorExtensionFileReferences : ImmutableObject, ISimulatorExtensionFileReferences {
+		private readonly SimulationObjectNullable<IFileReference> descriptionFile;
+
 		private readonly ReadOnlyObjectCollection<IFileReference> resourceFiles;
 
 		private ISimulatorExtension parent;
@@ -21,6 +24,24 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Sim
 			{
 				FileReference.Assign2WorkingDirectory(resourceFile, WorkingDirectory);
 			}
+		}
+
+		public virtual ISimulationObjectNullable<IFileReference> DescriptionFile
+		{
+			get
+			{
+				return descriptionFile;
+			}
+		}
+
+		internal void SetDescriptionFile(IFileReference descriptionFile)
+		{
+			this.descriptionFile.Value = descriptionFile;
+		}
+
+		internal void ResetDescriptionFile()
+		{
+			this.descriptionFile.Value = null;
 		}
 
 		public virtual IReadOnlyObjectCollection<IFileReference> ResourceFiles
@@ -65,6 +86,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Sim
 
 		public SimulatorExtensionFileReferences()
 		{
+			descriptionFile = new SimulationObjectNullable<IFileReference>();
 			resourceFiles = new ReadOnlyObjectCollection<IFileReference>();
 		}
 	}

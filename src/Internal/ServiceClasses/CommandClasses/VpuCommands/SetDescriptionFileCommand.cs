@@ -1,5 +1,7 @@
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects;
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.SimulatorExtensionObjects;
+using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.SimulatorExtensionObjects.ImmutableObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.TargetMachineObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.TargetMachineObjects.ImmutableObjects;
 using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.VpuBase.ImmutableObjects;
@@ -24,9 +26,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             this.descriptionFile = descriptionFile;
 
-            // The old file is captured at construction. Any vpu that is not an ApplicationProcess
-            // must be a TargetMachine, or this cast throws.
+            // The old file is captured at construction. Any vpu that is neither an
+            // ApplicationProcess nor a SimulatorExtension must be a TargetMachine, or this cast throws.
             this.oldDescriptionFile = vpu is ApplicationProcess ap ? ap.FileReferences.DescriptionFile.Value
+                : vpu is SimulatorExtension se ? se.FileReferences.DescriptionFile.Value
                 : ((TargetMachine)vpu).FileReferences.DescriptionFile.Value;
         }
 
@@ -37,12 +40,15 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// </summary>
         protected override void InternalExecute()
         {
-            // There is no exception branch here; every non-ApplicationProcess is cast to
-            // TargetMachine, so other vpu types fail with a cast error.
+            // There is no exception branch here; every other vpu is cast to TargetMachine, so
+            // other vpu types fail with a cast error.
             switch (this.AffectedObject)
             {
                 case ApplicationProcess applicationProcess:
                     ((ApplicationProcessFileReferences)applicationProcess.FileReferences).SetDescriptionFile(this.descriptionFile);
+                    break;
+                case SimulatorExtension simulatorExtension:
+                    ((SimulatorExtensionFileReferences)simulatorExtension.FileReferences).SetDescriptionFile(this.descriptionFile);
                     break;
                 default:
                     ((TargetMachineFileReferences)((TargetMachine)this.AffectedObject).FileReferences).SetDescriptionFile(this.descriptionFile);
@@ -68,6 +74,16 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     else
                     {
                         ((ApplicationProcessFileReferences)applicationProcess.FileReferences).ResetDescriptionFile();
+                    }
+                    break;
+                case SimulatorExtension simulatorExtension:
+                    if (this.oldDescriptionFile != null)
+                    {
+                        ((SimulatorExtensionFileReferences)simulatorExtension.FileReferences).SetDescriptionFile(this.oldDescriptionFile);
+                    }
+                    else
+                    {
+                        ((SimulatorExtensionFileReferences)simulatorExtension.FileReferences).ResetDescriptionFile();
                     }
                     break;
                 default:
