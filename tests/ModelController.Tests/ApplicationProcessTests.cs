@@ -101,6 +101,11 @@ namespace torneTec.Veos.Components.ModelController.Tests
             transactions.UndoLastTransaction();
             Assert.Same(original, process.ExperimentConfiguration);
             Assert.Same(process, original.BypassService.Value.Parent);
+
+            var daq = original.DsDaqService.Value;
+            var sharing = host.ModelController.ImmutableFactory.CreateExperimentationConfiguration(daq, null, null, null, null, null, null, null);
+            host.Edit(ea, "share", services => services.GetApplicationProcessServices(process).SetExperimentationConfiguration(sharing));
+            Assert.Same(process, daq.Parent);
         }
 
         [Fact]

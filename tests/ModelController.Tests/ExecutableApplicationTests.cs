@@ -115,6 +115,11 @@ namespace torneTec.Veos.Components.ModelController.Tests
                 Assert.Same(source, vpu.SourceContainer.Value);
             }
 
+            host.Edit(ea, "same source", sp => sp.GetExecutableApplicationServices().SetSourceContainer(source));
+            Assert.Same(ea, source.Parent);
+            host.Edit(ea, "same source", sp => sp.GetSimExtServices(ext).SetSourceContainer(source));
+            Assert.Same(ext, source.Parent);
+
             Assert.DoesNotContain(host.Messages, message => message.MessageCode >= 31 && message.MessageCode <= 33);
         }
 

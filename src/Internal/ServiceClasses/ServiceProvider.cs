@@ -184,10 +184,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
             }
 
             VeosMessageForwarder.Default.Submit(new Messages.FailedToGetService(string.Format(
-                Properties.Resources.EntityNotAdded2System, "TargetMachine",
+                Properties.Resources.EntityNotAdded2System, "SimulatorExtension",
                 coSimulationServer.Id)));
             throw new NoServiceAvailableException(string.Format(Resources.EntityNotAdded2System,
-                typeof(ITargetMachine).Name, coSimulationServer.Id));
+                typeof(ISimulatorExtension).Name, coSimulationServer.Id));
         }
 
         /// <summary>

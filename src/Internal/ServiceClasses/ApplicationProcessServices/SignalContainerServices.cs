@@ -105,15 +105,15 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Appli
         public void AddSignalGroup(ISignalGroup signalGroup)
         {
             ServiceProvider.CheckNull(signalGroup);
-            // The group Id is looked up in InSignals, and a match there blocks the add.
-            if (!SignalContainer.InSignals.Contains(signalGroup.Id))
+            // A group whose Id is already among the container's signal groups is not added.
+            if (!SignalContainer.SignalGroups.Contains(signalGroup.Id))
             {
                 var command = new AddSignalGroupCommand(SignalContainer, (SignalGroup)signalGroup);
 
                 command.Execute(CurrentTransaction);
                 return;
             }
-            var message = new InvalidItemIdInCollection(signalGroup.Id.ToString(), "ISignalContainer.InSignals");
+            var message = new InvalidItemIdInCollection(signalGroup.Id.ToString(), "ISignalContainer.SignalGroups");
             VeosMessageForwarder.Default.Submit(message);
         }
 
@@ -124,9 +124,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Appli
         public void RemoveSignalGroup(ISignalGroup signalGroup)
         {
             ServiceProvider.CheckNull(signalGroup);
-            // The group is removed only when its Id is found in InSignals; otherwise a message is
+            // The group is removed only when its Id is found in SignalGroups; otherwise a message is
             // submitted.
-            if (SignalContainer.InSignals.Contains(signalGroup.Id))
+            if (SignalContainer.SignalGroups.Contains(signalGroup.Id))
             {
                 var command = new RemoveSignalGroupCommand(SignalContainer, (SignalGroup)signalGroup);
                 command.Execute(CurrentTransaction);

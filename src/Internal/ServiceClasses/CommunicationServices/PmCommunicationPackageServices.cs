@@ -65,8 +65,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Commu
             // attempted.
             if (this.CommunicationPackage.SignalConnections.Contains(connectionId))
             {
-                // The message names the id as "null" rather than giving the duplicate id.
-                VeosMessageForwarder.Default.Submit(new InvalidItemIdInCollection("null", nameof(this.CommunicationPackage.SignalConnections)));
+                VeosMessageForwarder.Default.Submit(new InvalidItemIdInCollection(connectionId.ToString(), nameof(this.CommunicationPackage.SignalConnections)));
                 throw new NoServiceAvailableException(Resources.PortConnectionInvalidCommunicationPackage);
             }
 

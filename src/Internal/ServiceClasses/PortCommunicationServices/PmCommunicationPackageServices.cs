@@ -43,7 +43,7 @@ internal class PmCommunicationPackageServices : CommunicationPackageServices, IP
         // or command runs.
         if (CommunicationPackage.SignalConnections.Contains(connectionId))
         {
-            VeosMessageForwarder.Default.Submit(new InvalidItemIdInCollection("null", "SignalConnections"));
+            VeosMessageForwarder.Default.Submit(new InvalidItemIdInCollection(connectionId.ToString(), "SignalConnections"));
             throw new NoServiceAvailableException(Resources.PortConnectionInvalidCommunicationPackage);
         }
 

@@ -36,17 +36,18 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             ApplicationProcess.FileReferences = newReferences;
 
-            // Parent the new object first, then detach the old one; undo does the reverse.
-            newReferences?.SetParent(ApplicationProcess);
+            // Detach the old object first, then parent the new one, so the same object stays parented;
+            // undo does the reverse.
             oldReferences?.SetParent(null);
+            newReferences?.SetParent(ApplicationProcess);
         }
 
         protected override void InternalUndo()
         {
             ApplicationProcess.FileReferences = oldReferences;
 
-            oldReferences?.SetParent(ApplicationProcess);
             newReferences?.SetParent(null);
+            oldReferences?.SetParent(ApplicationProcess);
         }
 
         #endregion

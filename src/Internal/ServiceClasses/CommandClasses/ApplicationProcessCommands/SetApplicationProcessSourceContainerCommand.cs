@@ -27,10 +27,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
         protected override void InternalExecute()
         {
-            // The new container takes the owner as parent and the old one loses it, before the
+            // The old container loses the owner as parent and the new one takes it, before the
             // owner's slot is switched.
-            newSourceContainer?.SetParent((IBusConnectedObject) AffectedObject);
             oldSourceContainer?.SetParent(null);
+            newSourceContainer?.SetParent((IBusConnectedObject) AffectedObject);
 
             if (AffectedObject is IApplicationProcess)
             {

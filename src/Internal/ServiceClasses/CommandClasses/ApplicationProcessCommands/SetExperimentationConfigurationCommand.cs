@@ -34,8 +34,25 @@ internal class SetExperimentationConfigurationCommand : AbstractCommand
         // clearing only detaches the old objects.
         ApplicationProcess.ExperimentConfiguration = newExperimentationConfiguration;
 
-        newExperimentationConfiguration?.SetParent(ApplicationProcess);
         oldExperimentationConfiguration?.SetParent(null);
+        (oldExperimentationConfiguration?.BusAccessService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BusAccessService)?.SetParent(null);
+        (oldExperimentationConfiguration?.BypassService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BypassService)?.SetParent(null);
+        (oldExperimentationConfiguration?.DsDaqService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.DsDaqService)?.SetParent(null);
+        (oldExperimentationConfiguration?.DsModelAccessService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.DsModelAccessService)?.SetParent(null);
+        (oldExperimentationConfiguration?.MotionService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.MotionService)?.SetParent(null);
+        (oldExperimentationConfiguration?.RttService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.RttService)?.SetParent(null);
+        (oldExperimentationConfiguration?.XcpService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.XcpService)?.SetParent(null);
+        // The old services and XCP segments are detached before the new ones are attached, so a
+        // service or segment that both configurations share stays parented to the process.
+        if (oldExperimentationConfiguration?.XcpService.HasValue ?? false)
+        {
+            foreach (var item in oldExperimentationConfiguration.XcpService.Value.MemorySegments.Cast<MemorySegment>())
+            {
+                item.SetParent(null);
+            }
+        }
+
+        newExperimentationConfiguration?.SetParent(ApplicationProcess);
 
         (newExperimentationConfiguration?.BusAccessService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BusAccessService)?.SetParent(ApplicationProcess);
         (newExperimentationConfiguration?.BypassService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BypassService)?.SetParent(ApplicationProcess);
@@ -53,23 +70,6 @@ internal class SetExperimentationConfigurationCommand : AbstractCommand
             foreach (var item in newExperimentationConfiguration.XcpService.Value.MemorySegments.Cast<MemorySegment>())
             {
                 item.SetParent(ApplicationProcess);
-            }
-        }
-
-        (oldExperimentationConfiguration?.BusAccessService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BusAccessService)?.SetParent(null);
-        (oldExperimentationConfiguration?.BypassService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.BypassService)?.SetParent(null);
-        (oldExperimentationConfiguration?.DsDaqService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.DsDaqService)?.SetParent(null);
-        (oldExperimentationConfiguration?.DsModelAccessService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.DsModelAccessService)?.SetParent(null);
-        (oldExperimentationConfiguration?.MotionService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.MotionService)?.SetParent(null);
-        (oldExperimentationConfiguration?.RttService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.RttService)?.SetParent(null);
-        (oldExperimentationConfiguration?.XcpService.Value as Internal.DataModelClasses.ApplicationProcessObjects.ImmutableObjects.SmartServices.XcpService)?.SetParent(null);
-        // This mirrors the attach block above, detaching the old XCP segments so they no longer
-        // point at the process.
-        if (oldExperimentationConfiguration?.XcpService.HasValue ?? false)
-        {
-            foreach (var item in oldExperimentationConfiguration.XcpService.Value.MemorySegments.Cast<MemorySegment>())
-            {
-                item.SetParent(null);
             }
         }
     }

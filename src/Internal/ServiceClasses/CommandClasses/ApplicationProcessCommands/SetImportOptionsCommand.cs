@@ -28,17 +28,17 @@ internal class SetImportOptionsCommand : AbstractCommand
     protected override void InternalExecute()
     {
         ApplicationProcess.SetImportOptions(importOptions);
-        // The new options are attached before the old ones are detached. If both are the same
-        // instance, it ends up detached.
-        importOptions?.SetParent(ApplicationProcess);
+        // The old options are detached before the new ones are attached. If both are the same
+        // instance, it stays attached.
         oldImportOptions?.SetParent(null);
+        importOptions?.SetParent(ApplicationProcess);
     }
 
     protected override void InternalUndo()
     {
         // Undo restores the captured options and swaps the parent links back in reverse.
         ApplicationProcess.SetImportOptions(oldImportOptions);
-        oldImportOptions?.SetParent(ApplicationProcess);
         importOptions?.SetParent(null);
+        oldImportOptions?.SetParent(ApplicationProcess);
     }
 }

@@ -26,10 +26,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
         protected override void InternalExecute()
         {
-            // Attach the new metadata and detach the old one before the owner's property is
+            // Detach the old metadata and attach the new one before the owner's property is
             // switched.
-            metaData?.SetParent(BusConnectedObject);
             oldMetaData?.SetParent(null);
+            metaData?.SetParent(BusConnectedObject);
 
             if (BusConnectedObject is ApplicationProcess)
             {

@@ -41,10 +41,10 @@ internal class SetTargetSimulationModuleCommand : AbstractCommand
     protected override void InternalExecute()
     {
         ApplicationProcess.TargetSimulationModule = newSimulationModule;
-        // Only the new module gains the process as parent, and the old one is released. Passing
-        // the same instance as old and new would leave it with no parent.
-        newSimulationModule?.SetParent(ApplicationProcess);
+        // The old module is released, then the new one gains the process as parent. Passing
+        // the same instance as old and new leaves it parented.
         oldSimulationModule?.SetParent(null);
+        newSimulationModule?.SetParent(ApplicationProcess);
     }
 
     /// <summary>
@@ -53,9 +53,9 @@ internal class SetTargetSimulationModuleCommand : AbstractCommand
     protected override void InternalUndo()
     {
         ApplicationProcess.TargetSimulationModule = oldSimulationModule;
-        // The old module is re-attached before the new one is detached. If both are the same
-        // instance, it ends up with no parent.
-        oldSimulationModule?.SetParent(ApplicationProcess);
+        // The new module is detached before the old one is re-attached. If both are the same
+        // instance, it ends up parented.
         newSimulationModule?.SetParent(null);
+        oldSimulationModule?.SetParent(ApplicationProcess);
     }
 }

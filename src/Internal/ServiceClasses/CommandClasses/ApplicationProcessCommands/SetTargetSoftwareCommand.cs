@@ -42,8 +42,8 @@ internal class SetTargetSoftwareCommand : AbstractCommand
     {
         // Null clears the target software. The parent updates below skip absent values.
         ApplicationProcess.TargetSoftware = newTargetSoftware;
-        newTargetSoftware?.SetParent(ApplicationProcess);
         oldTargetSoftware?.SetParent(null);
+        newTargetSoftware?.SetParent(ApplicationProcess);
     }
 
     /// <summary>

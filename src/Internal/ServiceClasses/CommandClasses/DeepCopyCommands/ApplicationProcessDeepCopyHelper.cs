@@ -161,7 +161,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             }
             else
             {
-                newFileReferences.ResetDebugSymbolFile();
+                newFileReferences.ResetSymbolTableFile();
             }
 
             if (copiedDebugSyplmbolFile != null)

@@ -46,11 +46,11 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// </summary>
         protected override void InternalExecute()
         {
-            // The new container is reparented to the application and the old one is detached
+            // The old container is detached and the new one is reparented to the application
             // before the application is switched over. Undo mirrors this, so each container's
             // parent always matches whether it is attached.
-            newSourceContainer?.SetParent(ExecutableApplication);
             oldSourceContainer?.SetParent(null);
+            newSourceContainer?.SetParent(ExecutableApplication);
             ExecutableApplication.SetSourceContainer(newSourceContainer);
         }
 

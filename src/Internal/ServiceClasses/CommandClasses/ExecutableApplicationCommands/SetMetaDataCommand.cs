@@ -43,8 +43,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // The parent links are updated before the property is assigned, so that only the
             // attached metadata points at the application.
-            metaData?.SetParent(ExecutableApplication);
             oldMetaData?.SetParent(null);
+            metaData?.SetParent(ExecutableApplication);
 
             ExecutableApplication.MetaData = metaData;
         }

@@ -39,20 +39,20 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <inheritdoc cref="AbstractCommand.InternalExecute"/>
         protected override void InternalExecute()
         {
-            // New references are attached before the old ones are detached, so the extension is
+            // Old references are detached before the new ones are attached, so the extension is
             // never left holding references with no parent.
             SimulatorExtension.FileReferences = fileReferences;
-            fileReferences?.SetParent(SimulatorExtension);
             oldFileReferences?.SetParent(null);
+            fileReferences?.SetParent(SimulatorExtension);
         }
 
         /// <inheritdoc cref="AbstractCommand.InternalUndo"/>
         protected override void InternalUndo()
         {
-            // Reverse of execute: the old references are reattached and the new ones detached.
+            // Reverse of execute: the new references are detached and the old ones reattached.
             SimulatorExtension.FileReferences = oldFileReferences;
-            oldFileReferences?.SetParent(SimulatorExtension);
             fileReferences?.SetParent(null);
+            oldFileReferences?.SetParent(SimulatorExtension);
         }
     }
 }

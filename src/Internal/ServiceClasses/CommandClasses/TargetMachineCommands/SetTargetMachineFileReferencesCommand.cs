@@ -39,8 +39,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // Here the assignment happens before the parents are swapped, the opposite order to
             // the metadata and source-container commands.
             this.TargetMachine.FileReferences = this.fileReferences;
-            this.fileReferences?.SetParent(this.TargetMachine);
             this.oldFileReferences?.SetParent(null);
+            this.fileReferences?.SetParent(this.TargetMachine);
         }
 
 
@@ -49,10 +49,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// </summary>
         protected override void InternalUndo()
         {
-            // Undo restores the old object and its parent link, then detaches the new one.
+            // Undo restores the old object, detaches the new one, then restores the old parent link.
             this.TargetMachine.FileReferences = this.oldFileReferences;
-            this.oldFileReferences?.SetParent(this.TargetMachine);
             this.fileReferences?.SetParent(null);
+            this.oldFileReferences?.SetParent(this.TargetMachine);
         }
 
         // --------------------------------------------------- Fields  ----------------------------------------------

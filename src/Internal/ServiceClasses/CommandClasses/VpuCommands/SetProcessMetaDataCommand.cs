@@ -42,8 +42,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Parents are swapped before the assignment. Both sides may be null, which the
             // null-conditional calls skip.
-            this.metaData?.SetParent(this.Vpu);
             this.oldMetaData?.SetParent(null);
+            this.metaData?.SetParent(this.Vpu);
 
             switch (this.Vpu)
             {

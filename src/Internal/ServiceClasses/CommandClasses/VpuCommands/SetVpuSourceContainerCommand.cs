@@ -36,10 +36,10 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// </summary>
         protected override void InternalExecute()
         {
-            // The new container is parented to the vpu before the old one is released. Either may
+            // The old container is released before the new one is parented to the vpu. Either may
             // be null.
-            this.newSourceContainer?.SetParent((IVpu)this.AffectedObject);
             this.oldSourceContainer?.SetParent(null);
+            this.newSourceContainer?.SetParent((IVpu)this.AffectedObject);
 
 
             switch (this.AffectedObject)

@@ -831,7 +831,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             }
             else
             {
-                newFileReferences.ResetDebugSymbolFile();
+                newFileReferences.ResetSymbolTableFile();
             }
 
             if (newDebugSymbolFile != null)

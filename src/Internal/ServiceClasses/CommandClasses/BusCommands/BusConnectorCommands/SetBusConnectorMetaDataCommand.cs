@@ -37,20 +37,20 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             BusConnector.MetaData = newMetaData;
 
-            // The new object is parented before the old one is detached, so the connector is never
+            // The old object is detached before the new one is parented, so the connector is never
             // left with an unparented current object.
-            newMetaData?.SetParent(BusConnector);
             oldMetaData?.SetParent(null);
+            newMetaData?.SetParent(BusConnector);
         }
 
         protected override void InternalUndo()
         {
             BusConnector.MetaData = oldMetaData;
 
-            // Undo mirrors execute: the old object gets the parent back and the replaced object is
-            // detached.
-            oldMetaData?.SetParent(BusConnector);
+            // Undo mirrors execute: the replaced object is detached and the old object gets the
+            // parent back.
             newMetaData?.SetParent(null);
+            oldMetaData?.SetParent(BusConnector);
         }
 
         #endregion

@@ -76,6 +76,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
         protected override void InternalExecute()
         {
+            // The old channel drops the connector before the new link is set, so a connector set
+            // to the channel it already references stays listed there.
+            oldBusChannel?.RemoveConnectorReference(BusConnector);
             if (newBusChannel != null)
             {
                 // The link is kept on both sides: the connector points to the channel and the
@@ -87,13 +90,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             {
                 BusConnector.ResetChannelReference();
             }
-            // The old channel drops the connector after the new link is set; the same order
-            // applies when the reference is cleared.
-            oldBusChannel?.RemoveConnectorReference(BusConnector);
         }
 
         protected override void InternalUndo()
         {
+            // Undo takes the connector off the new channel's list first, then restores the old
+            // link.
+            newBusChannel?.RemoveConnectorReference(BusConnector);
             if (oldBusChannel != null)
             {
                 BusConnector.SetChannelReference(oldBusChannel);
@@ -103,10 +106,6 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             {
                 BusConnector.ResetChannelReference();
             }
-
-            // Undo restores the old link first, then takes the connector off the new channel's
-            // list.
-            newBusChannel?.RemoveConnectorReference(BusConnector);
         }
 
         #endregion
