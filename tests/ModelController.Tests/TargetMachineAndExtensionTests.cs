@@ -78,6 +78,7 @@ namespace torneTec.Veos.Components.ModelController.Tests
             Assert.Same(data, se.ExtensionData.Value);
             Assert.Same(se, data.Parent);
             Assert.Same(port, Assert.Single(se.Ports));
+            Assert.Equal(DateTimeKind.Utc, se.MetaData.ModelCreationDateTimeUtc.Kind);
         }
 
         [Fact]

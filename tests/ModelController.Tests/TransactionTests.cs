@@ -70,13 +70,16 @@ namespace torneTec.Veos.Components.ModelController.Tests
             var process = AddProcess(host, ea, "add");
             var provider = host.ModelController.ServiceFactory.GetNotificationProvider(ea);
             var listener = new Listener(typeof(IApplicationProcess), 0);
+            var other = new Listener(typeof(IApplicationProcess), 0);
+            listener.AfterCall = () => provider.Unsubscribe(listener);
 
             provider.Subscribe(listener);
+            provider.Subscribe(other);
             Rename(host, ea, process, "first");
-            provider.Unsubscribe(listener);
             Rename(host, ea, process, "second");
 
             Assert.Equal(Step(ChangeTypesEnum.Change, process, ea), Assert.Single(Assert.Single(listener.Calls)));
+            Assert.Equal(2, other.Calls.Count);
             Assert.Throws<ModelControllerException>(() => provider.Unsubscribe(listener));
         }
 
@@ -268,9 +271,12 @@ namespace torneTec.Veos.Components.ModelController.Tests
 
             public List<List<(ChangeTypesEnum, ISimulationObject, ISimulationEntity)>> Calls { get; } = new();
 
+            public Action? AfterCall { get; set; }
+
             public void OnTransactionCommitted(IEnumerable<IExecutedTransactionStep> executedSteps)
             {
                 this.Calls.Add(executedSteps.Select(s => Step(s.ChangeType, s.AffectedObject, s.AffectedParent)).ToList());
+                this.AfterCall?.Invoke();
             }
         }
     }

@@ -126,11 +126,11 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 throw new FileNotFoundException("null");
             }
 
-            // A null preferredFilePath is reported but not rejected. Execution continues and
-            // stores null as PreferredRelativePath, unlike the null filePath case, which throws.
+            // A null preferredFilePath is reported and rejected, like the other null properties.
             if (preferredFilePath == null)
             {
                 VeosMessageForwarder.Default.Submit(new NullProprtyDetectedMessage("PreferredFilePath"));
+                throw new ModelControllerException(string.Format(Resources.InvalidPropertyValueDetected, "PreferredFilePath"));
             }
 
             // Invalid path characters are checked before File.Exists. Such paths are reported as a

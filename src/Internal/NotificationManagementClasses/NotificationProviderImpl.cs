@@ -66,10 +66,11 @@ internal class NotificationProviderImpl : INotificationProvider
     internal void OnTransactionCommitted(CommandList commands)
     {
         // The lock is held while every listener runs, so a listener calling Subscribe or
-        // Unsubscribe from another thread waits until dispatch ends.
+        // Unsubscribe from another thread waits until dispatch ends. A copy of the list is
+        // walked, so a listener may do so from its own callback.
         lock (this.subscribers)
         {
-            foreach (var subscriber in this.subscribers)
+            foreach (var subscriber in this.subscribers.ToArray())
             {
                 // Each subscriber gets its own set, because its filters decide which steps it
                 // sees.

@@ -33,8 +33,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bas
         public int Compare(IExtensionElement x, IExtensionElement y)
         {
             // When the left side is an ExtensionElement, its age decides the order. When only the
-            // right side is one, the result comes from the right side's view. Callers should not
-            // assume Compare(x, y) equals -Compare(y, x) for mixed types.
+            // right side is one, the right side's view is negated, so Compare(x, y) equals
+            // -Compare(y, x).
             if (x is ExtensionElement element1)
             {
                 return element1.CompareTo(y);
@@ -42,7 +42,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bas
 
             if (y is ExtensionElement element2)
             {
-                return element2.CompareTo(x);
+                return -element2.CompareTo(x);
             }
 
             // Neither side carries an age, so the default comparer decides. It needs the elements

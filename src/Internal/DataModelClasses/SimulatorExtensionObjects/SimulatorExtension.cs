@@ -103,15 +103,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Sim
 		{
 			base.Initialize();
 
-			// Creation time is UTC but ModelCreationDateTimeUtc takes local DateTime.Now, so the
-			// two stamps can differ by the UTC offset.
 			ProcessMetaData metaData = new ProcessMetaData
 			{
 				CreationDateTimeUtc = DateTime.UtcNow,
 				Description = string.Empty,
 				Author = Environment.UserName,
 				ExportingTool = Properties.Resources.DefaultString,
-				ModelCreationDateTimeUtc = DateTime.Now,
+				ModelCreationDateTimeUtc = DateTime.UtcNow,
 				SourceType = Properties.Resources.DefaultString,
 				SourceVersion = Properties.Resources.DefaultString,
 			};

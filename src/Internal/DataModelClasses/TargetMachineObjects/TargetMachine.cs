@@ -33,7 +33,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Tar
                                     Description = string.Empty,
                                     Author = Environment.UserName,
                                     ExportingTool = Resources.DefaultString,
-                                    ModelCreationDateTimeUtc = DateTime.Now,
+                                    ModelCreationDateTimeUtc = DateTime.UtcNow,
                                     SourceType = Resources.DefaultString,
                                     SourceVersion = Resources.DefaultString
                                 };
