@@ -14,7 +14,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
 
         private readonly ReadOnlyObjectCollection<IEthVLanInterface> vLanInterfaces;
 
-        private readonly ReadOnlyObjectCollection<IEthIPConfiguration> iPConfigurations;
+        private readonly ReadOnlyObjectCollection<IEthIPConfiguration> ipConfigurations;
 
         private IBusConnector parent;
 
@@ -26,17 +26,17 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
         public EthNetworkInterface(IEnumerable<IEthVLanInterface> vLanInterfaces, IEnumerable<IEthIPConfiguration> ipConfigurations) : this()
         {
             var vLanInterfacesData = new ReadOnlyObjectCollection<IEthVLanInterface>();
-            var iPConfigurationsData = new ReadOnlyObjectCollection<IEthIPConfiguration>();
+            var ipConfigurationsData = new ReadOnlyObjectCollection<IEthIPConfiguration>();
             foreach (var item in vLanInterfaces)
             {
                 vLanInterfacesData.Add(item);
             }
             foreach (var item in ipConfigurations)
             {
-                iPConfigurationsData.Add(item);
+                ipConfigurationsData.Add(item);
             }
             this.vLanInterfaces = vLanInterfacesData;
-            this.iPConfigurations = iPConfigurationsData;
+            this.ipConfigurations = ipConfigurationsData;
         }
 
         #region IEthNetworkInterface Members
@@ -59,16 +59,16 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
             vLanInterfaces.Remove(vLanInterface);
         }
 
-        public virtual IReadOnlyObjectCollection<IEthIPConfiguration> IPConfigurations => iPConfigurations;
+        public virtual IReadOnlyObjectCollection<IEthIPConfiguration> IPConfigurations => ipConfigurations;
 
-        internal void AddIPConfiguration(IEthIPConfiguration iPConfiguration)
+        internal void AddIPConfiguration(IEthIPConfiguration ipConfiguration)
         {
-            iPConfigurations.Add(iPConfiguration);
+            ipConfigurations.Add(ipConfiguration);
         }
 
-        internal void RemoveIPConfiguration(IEthIPConfiguration iPConfiguration)
+        internal void RemoveIPConfiguration(IEthIPConfiguration ipConfiguration)
         {
-            iPConfigurations.Remove(iPConfiguration);
+            ipConfigurations.Remove(ipConfiguration);
         }
 
         #endregion IEthNetworkInterface Members
@@ -104,7 +104,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
         {
             MacAddress = new byte[0];
             vLanInterfaces = new ReadOnlyObjectCollection<IEthVLanInterface>();
-            iPConfigurations = new ReadOnlyObjectCollection<IEthIPConfiguration>();
+            ipConfigurations = new ReadOnlyObjectCollection<IEthIPConfiguration>();
         }
     }
 }

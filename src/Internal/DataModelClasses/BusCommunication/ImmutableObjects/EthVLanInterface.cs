@@ -11,12 +11,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
     /// </summary>
     internal class EthVLanInterface : ImmutableObject, IEthVLanInterface
     {
-        private readonly ReadOnlyObjectCollection<IEthIPConfiguration> iPConfigurations;
+        private readonly ReadOnlyObjectCollection<IEthIPConfiguration> ipConfigurations;
 
         private IBusConnector parent;
 
         public EthVLanInterface() =>
-            iPConfigurations = new ReadOnlyObjectCollection<IEthIPConfiguration>();
+            ipConfigurations = new ReadOnlyObjectCollection<IEthIPConfiguration>();
 
         /// <summary>
         /// Copies the given configurations, in order, into a collection this instance owns. Later
@@ -30,7 +30,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
                 backing.Add(ipConfiguration);
             }
 
-            iPConfigurations = backing;
+            this.ipConfigurations = backing;
         }
 
         public virtual string Name
@@ -63,11 +63,11 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
             set;
         }
 
-        public virtual IReadOnlyObjectCollection<IEthIPConfiguration> IPConfigurations => iPConfigurations;
+        public virtual IReadOnlyObjectCollection<IEthIPConfiguration> IPConfigurations => ipConfigurations;
 
-        internal void AddIPConfiguration(IEthIPConfiguration iPConfiguration) => iPConfigurations.Add(iPConfiguration);
+        internal void AddIPConfiguration(IEthIPConfiguration ipConfiguration) => ipConfigurations.Add(ipConfiguration);
 
-        internal void RemoveIPConfiguration(IEthIPConfiguration iPConfiguration) => iPConfigurations.Remove(iPConfiguration);
+        internal void RemoveIPConfiguration(IEthIPConfiguration ipConfiguration) => ipConfigurations.Remove(ipConfiguration);
 
         public IBusConnector Parent => parent;
 
@@ -80,9 +80,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Bus
         {
             parent = newParent;
 
-            foreach (IEthIPConfiguration iPConfiguration in IPConfigurations)
+            foreach (IEthIPConfiguration ipConfiguration in IPConfigurations)
             {
-                ((EthIPConfiguration)iPConfiguration).SetParent(parent);
+                ((EthIPConfiguration)ipConfiguration).SetParent(parent);
             }
         }
     }
