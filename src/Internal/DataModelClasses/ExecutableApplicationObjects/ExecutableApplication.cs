@@ -126,14 +126,14 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Exe
         /// <summary>
         /// The name is spelled as in existing callers; renaming it would break them.
         /// </summary>
-        internal void AddApplicationProcesse(IApplicationProcess applicationProcesse)
+        internal void AddApplicationProcesse(IApplicationProcess applicationProcess)
         {
-            this.applicationProcesses.Add(applicationProcesse);
+            this.applicationProcesses.Add(applicationProcess);
         }
 
-        internal void RemoveApplicationProcesse(IApplicationProcess applicationProcesse)
+        internal void RemoveApplicationProcesse(IApplicationProcess applicationProcess)
         {
-            this.applicationProcesses.Remove(applicationProcesse);
+            this.applicationProcesses.Remove(applicationProcess);
         }
 
         public virtual IReadOnlyNamedEntityCollection<ITargetMachine> TargetMachines
