@@ -35,17 +35,13 @@ internal class EntityFactory : IEntityFactory
     /// <inheritdoc />
     public IExecutableApplication CreateExecutableApplication()
     {
-        var application = new ExecutableApplication();
-
-        return application;
+        return new ExecutableApplication();
     }
 
     /// <inheritdoc />
     public IExecutableApplication CreateExecutableApplication(Guid id)
     {
-        var application = new ExecutableApplication { Id = id };
-
-        return application;
+        return new ExecutableApplication { Id = id };
     }
 
     /// <inheritdoc />

@@ -100,7 +100,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 throw new ModelControllerException(string.Format(Resources.InvalidPropertyValueDetected, "ExportingTool"));
             }
 
-            var retVal = new ProcessMetaData
+            return new ProcessMetaData
             {
                 CreationDateTimeUtc = creationTime,
                 Author = author,
@@ -112,7 +112,6 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 ContentInfo = contentInfo.ToArray(),
                 PreCompilationInfo = preCompilationInfo.ToArray()
             };
-            return retVal;
         }
 
         /// <inheritdoc/>
@@ -314,7 +313,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 throw new ModelControllerException(string.Format(Resources.InvalidPropertyValueDetected, "InstructionSetArchitecture"));
             }
 
-            var retVal = new TargetSimulationModule
+            return new TargetSimulationModule
             {
                 Name = name,
                 CompilerName = compilerName,
@@ -324,7 +323,6 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 InstructionSetArchitecture = instructionSetArchitecture,
                 OsType = osType
             };
-            return retVal;
         }
 
         /// <inheritdoc/>

@@ -79,9 +79,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
         public ITransactionManager GetTransactionManager(IExecutableApplication ea)
         {
             ServiceProvider provider = this.GetOrCreateServiceProvider(ea);
-            var result = provider.TransactionManager;
-
-            return result;
+            return provider.TransactionManager;
         }
         #endregion
 
@@ -106,8 +104,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.Factories
                 executableApp.ServiceProvider = new ServiceProvider(executableApp, this.ApplicationEnvironment, this.ValidationController);
             }
 
-            var result = executableApp.ServiceProvider;
-            return result;
+            return executableApp.ServiceProvider;
         }
     }
 }
