@@ -212,14 +212,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.TransactionManagemen
         public string[] GetUndoStackDescriptions(bool includeHiddenTransactions= false)
         {
             // The list holds oldest first, so Reverse lists the most recent transaction first.
-            var retval = UndoStack.Where(u=> !u.Hidden | includeHiddenTransactions).Select(u => u.Description).Reverse().ToArray();
-            return retval;
+            return UndoStack.Where(u=> !u.Hidden | includeHiddenTransactions).Select(u => u.Description).Reverse().ToArray();
         }
 
         public string[] GetRedoStackDescriptions(bool includeHiddenTransactions = false)
         {
-            var retval = RedoStack.Where(u => !u.Hidden | includeHiddenTransactions).Select(u => u.Description).Reverse().ToArray();
-            return retval;
+            return RedoStack.Where(u => !u.Hidden | includeHiddenTransactions).Select(u => u.Description).Reverse().ToArray();
         }
     }
 }
