@@ -26,7 +26,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Tar
         internal override void Initialize()
         {
             base.Initialize();
-            // Creation time is stored in UTC, while the model creation time uses local time.
+            // Both creation times are stored in UTC.
             var metaData = new ProcessMetaData
                                 {
                                     CreationDateTimeUtc = DateTime.UtcNow,
