@@ -146,31 +146,31 @@ namespace torneTec.Veos.Components.ModelController.Internal.TransactionManagemen
             bool messageSent = false;
             while (!IsRedoStackEmpty(true))
             {
-                var lastRemovedTransactions = RedoStack.Pop();
+                var lastTransaction = RedoStack.Pop();
                 // && binds tighter than |, so with explicitlyUndoHiddenTransactions true the loop
                 // stops after the first entry whatever its state. Otherwise it redoes hidden
                 // entries and stops before the second visible one.
-                if (messageSent && !lastRemovedTransactions.Hidden | explicitlyUndoHiddenTransactions)
+                if (messageSent && !lastTransaction.Hidden | explicitlyUndoHiddenTransactions)
                 {
                     // The entry that would start a second visible step goes back onto the redo
                     // stack untouched.
-                    RedoStack.Push(lastRemovedTransactions);
+                    RedoStack.Push(lastTransaction);
                     break;
                 }
-                lastRemovedTransactions.ForEach(c => c.Redo());
+                lastTransaction.ForEach(c => c.Redo());
 
                 //For each stack the transaction needs its own copy which does not affect the other stack
-                var newUndotransaction = new CommandList(lastRemovedTransactions, lastRemovedTransactions.Description, lastRemovedTransactions.Hidden);
+                var newUndoTransaction = new CommandList(lastTransaction, lastTransaction.Description, lastTransaction.Hidden);
                 // The undo copy is stored reversed again, matching the order PlaceTransaction
                 // uses.
-                newUndotransaction.Reverse();
-                UndoStack.Push(newUndotransaction);
-                if (!lastRemovedTransactions.Hidden | explicitlyUndoHiddenTransactions)
+                newUndoTransaction.Reverse();
+                UndoStack.Push(newUndoTransaction);
+                if (!lastTransaction.Hidden | explicitlyUndoHiddenTransactions)
                 {
                     messageSent = true;
-                    VeosMessageForwarder.Default.Submit(new UserInformation(string.Format(Properties.Resources.RedoMessage, lastRemovedTransactions.Description)));
+                    VeosMessageForwarder.Default.Submit(new UserInformation(string.Format(Properties.Resources.RedoMessage, lastTransaction.Description)));
                 }
-                serviceProvider.NotificationProvider.OnTransactionCommitted(lastRemovedTransactions);
+                serviceProvider.NotificationProvider.OnTransactionCommitted(lastTransaction);
             }
             Monitor.Exit(executableApplication);
         }
