@@ -18,7 +18,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Either value may be null; the null-conditional calls skip parenting for a missing
             // object.
-            oldReferences = (ApplicationProcessFileReferences)(object)app.FileReferences;
+            oldReferences = (ApplicationProcessFileReferences)app.FileReferences;
             newReferences = references;
         }
 

@@ -96,7 +96,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 // The channel is looked up in the executable application that owns the new parent,
                 // so the id must already be a channel id valid there; if no channel matches, null
                 // is passed on to the reference command.
-                IBusChannel newChannelReference = SearchForChannel(oldChannelId, (ExecutableApplication)((IChildSimulationObject<IExecutableApplication>)newParent).Parent);
+                IBusChannel newChannelReference = SearchForChannel(oldChannelId, (ExecutableApplication)newParent.Parent);
                 var refCommand = new SetBusConnectorReferenceCommand(newBusConnector, (BusChannel)newChannelReference);
                 refCommand.Execute(currentTransaction);
             }

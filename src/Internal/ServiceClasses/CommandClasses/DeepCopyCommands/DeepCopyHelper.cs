@@ -165,7 +165,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             {
               // GetRandomFileName returns a name like "abcd1234.xyz"; dropping the extension gives
               // "abcd1234" as the child directory name.
-              tempTransactionDir = Path.Combine(baseDir, Path.GetFileNameWithoutExtension((Path.GetRandomFileName())));
+              tempTransactionDir = Path.Combine(baseDir, Path.GetFileNameWithoutExtension(Path.GetRandomFileName()));
             } while (Directory.Exists(tempTransactionDir));
         }
 
@@ -176,9 +176,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
       {
         // Null entries stay null in the result, because CopyFileReference returns null for null;
         // the result has the same count and order as the input.
-        var result = customFiles.Select(CopyFileReference).ToList();
-
-        return result;
+        return customFiles.Select(CopyFileReference).ToList();
       }
 
       internal static IFileReference CopyFileReference(IFileReference fileReference)

@@ -28,7 +28,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // The unit must be a child of an executable application. Otherwise the cast fails when
             // the command is constructed.
-            parentExecutableApplication = (ExecutableApplication)((IChildSimulationObject<IExecutableApplication>)Vpu).Parent;
+            parentExecutableApplication = (ExecutableApplication)Vpu.Parent;
             newRuntimeConfiguration = runtimeConfiguration;
             // The old configuration is read when the command is built. Undo restores it even if
             // the configuration changed after construction.

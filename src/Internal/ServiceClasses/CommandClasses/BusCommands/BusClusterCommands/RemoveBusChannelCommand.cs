@@ -42,14 +42,14 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // The collection is cast to its concrete type because it is exposed read-only.
             BusChannel.SetParent(null);
-            ((ReadOnlyNamedEntityCollection<IBusChannel>)(object)busCluster.Channels).Remove(BusChannel);
+            ((ReadOnlyNamedEntityCollection<IBusChannel>)busCluster.Channels).Remove(BusChannel);
         }
 
         protected override void InternalUndo()
         {
             // Undo restores the parent and adds the channel back to the cluster's collection.
             BusChannel.SetParent(busCluster);
-            ((ReadOnlyNamedEntityCollection<IBusChannel>)(object)busCluster.Channels).Add(BusChannel);
+            ((ReadOnlyNamedEntityCollection<IBusChannel>)busCluster.Channels).Add(BusChannel);
         }
 
         #endregion

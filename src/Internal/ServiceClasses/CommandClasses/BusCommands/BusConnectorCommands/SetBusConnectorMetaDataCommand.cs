@@ -19,7 +19,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Either value may be null; the null-conditional calls below skip parenting for a
             // missing object.
-            oldMetaData = (BusConnectorMetaData)(object)busConnector.MetaData;
+            oldMetaData = (BusConnectorMetaData)busConnector.MetaData;
             newMetaData = metaData;
         }
 

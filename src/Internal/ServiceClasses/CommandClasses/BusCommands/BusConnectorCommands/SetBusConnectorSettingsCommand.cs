@@ -19,7 +19,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             newSettings = settings;
             // May be null; each branch below checks for null before it touches the tree.
-            oldSettings = (BusConnectorSettings)(object)busConnector.BusConnectorSettings;
+            oldSettings = (BusConnectorSettings)busConnector.BusConnectorSettings;
         }
 
         #endregion

@@ -31,12 +31,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // A fixed-size signal always gets exactly NumberOfElements values: with 4 elements, 2
             // values are padded with defaults to 4 and 6 values are cut to 4. A variable-size
             // signal keeps a shorter array and is cut only when longer.
-            if (!(this.InSignal).IsVariableSize || (this.newInitialValues.Length > (this.InSignal).NumberOfElements))
+            if (!this.InSignal.IsVariableSize || (this.newInitialValues.Length > this.InSignal.NumberOfElements))
             {
-                Array.Resize(ref temp, (int)(this.InSignal).NumberOfElements);
+                Array.Resize(ref temp, (int)this.InSignal.NumberOfElements);
             }
 
-            (this.InSignal).InitialValues = temp;
+            this.InSignal.InitialValues = temp;
         }
 
         protected override void InternalUndo()

@@ -33,7 +33,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // A fixed-size signal is resized to exactly the new count, padding with defaults or
             // cutting. A variable-size signal is cut only when it holds more values: going from 5
             // to 3 keeps the first 3.
-            if (!(this.InSignal).IsVariableSize || (temp.Length > this.newNumberOfElements))
+            if (!this.InSignal.IsVariableSize || (temp.Length > this.newNumberOfElements))
             {
                 Array.Resize(ref temp, (int)this.newNumberOfElements);
                 // Only the resized array is assigned, so a variable-size signal that already fits
