@@ -136,14 +136,14 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 // A user package is matched by name. Same name with a different protocol returns
                 // null. No match falls through and a new package is created.
                 case CommunicationPackageType.User:
-                    var existingBus =
+                    var existingPackage =
                         newParent.CommunicationPackages.FirstOrDefault(c => c.Name == communicationPackage.Name);
 
-                    if (existingBus != null)
+                    if (existingPackage != null)
                     {
-                        if (existingBus.Protocol == communicationPackage.Protocol)
+                        if (existingPackage.Protocol == communicationPackage.Protocol)
                         {
-                            return existingBus as CommunicationPackage;
+                            return existingPackage as CommunicationPackage;
                         }
                         else
                         {
@@ -287,51 +287,51 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     };
                     break;
 
-                case InSignal<ushort> unit16InSignal:
+                case InSignal<ushort> uint16InSignal:
                     newInSignal = new InSignal<ushort>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, unit16InSignal.Id,
-                            unit16InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, uint16InSignal.Id,
+                            uint16InSignal.InitialValues)
                     };
                     break;
 
-                case InSignal<short> short16InSignal:
+                case InSignal<short> int16InSignal:
                     newInSignal = new InSignal<short>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, short16InSignal.Id,
-                            short16InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, int16InSignal.Id,
+                            int16InSignal.InitialValues)
                     };
                     break;
 
-                case InSignal<uint> unit32InSignal:
+                case InSignal<uint> uint32InSignal:
                     newInSignal = new InSignal<uint>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, unit32InSignal.Id,
-                            unit32InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, uint32InSignal.Id,
+                            uint32InSignal.InitialValues)
                     };
                     break;
 
-                case InSignal<int> short32InSignal:
+                case InSignal<int> int32InSignal:
                     newInSignal = new InSignal<int>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, short32InSignal.Id,
-                            short32InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, int32InSignal.Id,
+                            int32InSignal.InitialValues)
                     };
                     break;
 
-                case InSignal<ulong> unit64InSignal:
+                case InSignal<ulong> uint64InSignal:
                     newInSignal = new InSignal<ulong>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, unit64InSignal.Id,
-                            unit64InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, uint64InSignal.Id,
+                            uint64InSignal.InitialValues)
                     };
                     break;
 
-                case InSignal<long> short64InSignal:
+                case InSignal<long> int64InSignal:
                     newInSignal = new InSignal<long>
                     {
-                        InitialValues = GetInitialValueForSignal(initialSignalValues, short64InSignal.Id,
-                            short64InSignal.InitialValues)
+                        InitialValues = GetInitialValueForSignal(initialSignalValues, int64InSignal.Id,
+                            int64InSignal.InitialValues)
                     };
                     break;
 
@@ -686,14 +686,14 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // parent, so containers under a different parent are not searched here.
             if (containers.Count > 1)
             {
-                var virtualProcessingTargets =
+                var parentExecutableApplication =
                     containers.FirstOrDefault() is IVpu virtualProcessingTarget
                         ? virtualProcessingTarget.Parent
                         : null;
 
-                if (virtualProcessingTargets != null)
+                if (parentExecutableApplication != null)
                 {
-                    foreach (var communicationPackage in virtualProcessingTargets.CommunicationPackages)
+                    foreach (var communicationPackage in parentExecutableApplication.CommunicationPackages)
                     {
                         foreach (var signalConnection in communicationPackage.SignalConnections)
                         {
@@ -784,30 +784,30 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         }
 
         /// <summary>
-        /// Determines whether [is to be imported] [the specified in signal].
+        /// Determines whether [is to be imported] [the specified signal].
         /// </summary>
-        /// <param name="inSignal">The in signal.</param>
+        /// <param name="signal">The signal.</param>
         /// <param name="applicationProcesses">The application processes.</param>
         /// <param name="toBeImportedProcess">The current to be imported process.</param>
         /// <returns></returns>
-        private static bool ToBeImported(ISignal inSignal, IEnumerable<IPortContainer> applicationProcesses,
+        private static bool ToBeImported(ISignal signal, IEnumerable<IPortContainer> applicationProcesses,
             out IPortContainer toBeImportedProcess)
         {
-            var processId = inSignal.Parent.ParentProcess.Id;
-            var portId = inSignal.Id;
+            var processId = signal.Parent.ParentProcess.Id;
+            var portId = signal.Id;
 
             // The owning process is resolved even when the signal itself is not found in it, and
             // the caller uses that case.
             toBeImportedProcess = applicationProcesses.FirstOrDefault(applicationProcess =>
                 applicationProcess.Id == processId);
 
-            if (inSignal is IInSignal)
+            if (signal is IInSignal)
             {
                 // Returns false when the owning process is not among those being imported.
-                return toBeImportedProcess?.GetInSignalsRecursively().Any(inPort1 => inPort1.Id == portId) ?? false;
+                return toBeImportedProcess?.GetInSignalsRecursively().Any(inPort => inPort.Id == portId) ?? false;
             }
 
-            return toBeImportedProcess?.GetOutSignalsRecursively().Any(outPort1 => outPort1.Id == portId) ?? false;
+            return toBeImportedProcess?.GetOutSignalsRecursively().Any(outPort => outPort.Id == portId) ?? false;
         }
 
         /// <summary>
@@ -838,18 +838,18 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             foreach (var connection in requiredConnections)
             {
-                var oldInParent = connection.Value.InSignal;
-                var oldOutParent = connection.Value.OutPort;
+                var oldInSignal = connection.Value.InSignal;
+                var oldOutSignal = connection.Value.OutPort;
                 // Maps the source endpoints onto the signals of the copied containers, or keeps
                 // them unchanged when they already belong to the target application.
-                var newInParent = GetCorrespondingPortInResultSystem(oldInParent, oldNewIdDictionary, newParent,
+                var newInSignal = GetCorrespondingPortInResultSystem(oldInSignal, oldNewIdDictionary, newParent,
                     inSignals);
-                var newOutParent = GetCorrespondingPortInResultSystem(oldOutParent, oldNewIdDictionary, newParent,
+                var newOutSignal = GetCorrespondingPortInResultSystem(oldOutSignal, oldNewIdDictionary, newParent,
                     outSignals);
 
                 // Both endpoints are expected to exist after the copy. A missing one means the
                 // copy and the instruction list disagree, so the whole reconnection is aborted.
-                if (newInParent == null || newOutParent == null)
+                if (newInSignal == null || newOutSignal == null)
                 {
                     throw new ModelControllerException(
                         Resources.WrongDeepCopyImplementation);
@@ -870,7 +870,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                     continue;
                 }
 
-                PortConnectionHelper.Connect(connection.Key, newOutParent, newInParent, validationController,
+                PortConnectionHelper.Connect(connection.Key, newOutSignal, newInSignal, validationController,
                     currentTransaction, currentPackage);
             }
         }
@@ -881,11 +881,11 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <param name="outPort">The out port.</param>
         /// <param name="oldNewIdDictionary">The old new identifier dictionary.</param>
         /// <param name="newParent">The new parent.</param>
-        /// <param name="vpuToInSignals">The vpu to in signals.</param>
+        /// <param name="vpuToOutSignals">The vpu to out signals.</param>
         /// <returns></returns>
         private static OutSignal GetCorrespondingPortInResultSystem(OutSignal outPort,
             IDictionary<Guid, Guid> oldNewIdDictionary, ExecutableApplication newParent,
-            Dictionary<Guid, IDictionary<Guid, IOutSignal>> vpuToInSignals)
+            Dictionary<Guid, IDictionary<Guid, IOutSignal>> vpuToOutSignals)
         {
             // An endpoint already inside the target application is used directly.
             if (outPort.Parent.ParentProcess.Parent == newParent)
@@ -907,13 +907,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // Returns null when the container or the signal cannot be found among the target's
             // containers.
-            if (!vpuToInSignals.TryGetValue(newVpuId, out var inSignalDictionary) ||
-                !inSignalDictionary.TryGetValue(newPortId, out var newInSignal))
+            if (!vpuToOutSignals.TryGetValue(newVpuId, out var outSignalDictionary) ||
+                !outSignalDictionary.TryGetValue(newPortId, out var newOutSignal))
             {
                 return null;
             }
 
-            return (OutSignal)newInSignal;
+            return (OutSignal)newOutSignal;
         }
 
         /// <summary>

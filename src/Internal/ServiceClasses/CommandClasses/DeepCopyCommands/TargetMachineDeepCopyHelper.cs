@@ -61,8 +61,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 ConnectionType = targetMachine.HypervisorConnectionSettings.ConnectionType
             };
 
-            var command3 = new SetHypervisorConnectionSettingsCommand(newTargetMachine, settings);
-            command3.Execute(currentTransaction);
+            var setHypervisorConnectionSettingsCommand = new SetHypervisorConnectionSettingsCommand(newTargetMachine, settings);
+            setHypervisorConnectionSettingsCommand.Execute(currentTransaction);
 
             if (targetMachine.FileReferences != null)
             {
