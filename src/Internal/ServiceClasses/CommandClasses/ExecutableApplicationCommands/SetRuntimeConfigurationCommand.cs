@@ -24,7 +24,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         private readonly RuntimeConfiguration oldRuntimeConfiguration;
         private readonly ExecutableApplication parentExecutableApplication;
 
-        public SetRuntimeConfigurationCommand(IVpu applicationProcess, RuntimeConfiguration runtimeConfiguration) : base(applicationProcess)
+        public SetRuntimeConfigurationCommand(IVpu vpu, RuntimeConfiguration runtimeConfiguration) : base(vpu)
         {
             // The unit must be a child of an executable application. Otherwise the cast fails when
             // the command is constructed.
@@ -32,7 +32,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             newRuntimeConfiguration = runtimeConfiguration;
             // The old configuration is read when the command is built. Undo restores it even if
             // the configuration changed after construction.
-            oldRuntimeConfiguration = (RuntimeConfiguration)applicationProcess.RuntimeConfiguration.Value;
+            oldRuntimeConfiguration = (RuntimeConfiguration)vpu.RuntimeConfiguration.Value;
         }
 
         private IVpu Vpu

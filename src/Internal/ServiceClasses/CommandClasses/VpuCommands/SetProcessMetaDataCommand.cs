@@ -18,15 +18,15 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <summary>
         /// Initializes a new instance of the <see cref="SetProcessMetaDataCommand" /> class.
         /// </summary>
-        /// <param name="ap">The ap.</param>
+        /// <param name="vpu">The vpu.</param>
         /// <param name="metaData">The meta data.</param>
-        public SetProcessMetaDataCommand(IVpu ap, ProcessMetaData metaData)
-            : base(ap)
+        public SetProcessMetaDataCommand(IVpu vpu, ProcessMetaData metaData)
+            : base(vpu)
         {
             this.metaData = metaData;
             // The cast assumes the vpu's current metadata, when present, is a ProcessMetaData;
             // null passes through and is treated as "no metadata".
-            this.oldMetaData = (ProcessMetaData)ap.MetaData;
+            this.oldMetaData = (ProcessMetaData)vpu.MetaData;
         }
 
         // --------------------------------------------------- Properties ----------------------------------------------

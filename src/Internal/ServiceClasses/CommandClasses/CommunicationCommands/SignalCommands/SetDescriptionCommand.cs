@@ -3,17 +3,17 @@ using torneTec.Veos.Components.ModelController.Internal.DataModelClasses.PortCom
 namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CommandClasses.CommunicationCommands.SignalCommands
 {
     /// <summary>
-    /// Sets a signal's description; the parameter named origin holds the new description.
+    /// Sets a signal's description.
     /// </summary>
     internal class SetDescriptionCommand : AbstractCommand
     {
         private readonly string newDescription;
         private readonly string oldDescription;
 
-        public SetDescriptionCommand(Signal port, string origin)
+        public SetDescriptionCommand(Signal port, string description)
             : base(port)
         {
-            this.newDescription = origin;
+            this.newDescription = description;
             // Captured in the constructor, so undo restores the value from construction time.
             this.oldDescription = port.Description;
         }
