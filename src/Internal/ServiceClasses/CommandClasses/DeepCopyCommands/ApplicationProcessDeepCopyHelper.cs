@@ -134,7 +134,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // null and use the nullable variant.
             IFileReference copiedDownloadFile = DeepCopyHelper.CopyFileReference(fileReferences.DownloadFile);
             IFileReference copiedSymbolTableFile = DeepCopyHelper.CopyNullableFileReference(fileReferences.SymbolTableFile);
-            IFileReference copiedDebugSyplmbolFile = DeepCopyHelper.CopyNullableFileReference(fileReferences.DebugSymbolFile);
+            IFileReference copiedDebugSymbolFile = DeepCopyHelper.CopyNullableFileReference(fileReferences.DebugSymbolFile);
             IFileReference copiedDescriptionFile = DeepCopyHelper.CopyNullableFileReference(fileReferences.DescriptionFile);
             IFileReference copiedCodeCoverageFile = DeepCopyHelper.CopyNullableFileReference(fileReferences.CodeCoverageFile);
             // Each collection is copied into a new collection of new references. The loops below
@@ -164,9 +164,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 newFileReferences.ResetSymbolTableFile();
             }
 
-            if (copiedDebugSyplmbolFile != null)
+            if (copiedDebugSymbolFile != null)
             {
-                newFileReferences.SetDebugSymbolFile(copiedDebugSyplmbolFile);
+                newFileReferences.SetDebugSymbolFile(copiedDebugSymbolFile);
             }
             else
             {

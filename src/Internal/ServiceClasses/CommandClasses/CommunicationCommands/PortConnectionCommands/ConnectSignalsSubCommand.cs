@@ -8,15 +8,15 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
     /// </summary>
     internal class ConnectSignalsSubCommand : AbstractAddCommand
     {
-        private readonly InSignal destinateion;
+        private readonly InSignal destination;
         private readonly OutSignal source;
 
         public ConnectSignalsSubCommand(CommunicationPackage container, SignalConnection connection, OutSignal source,
-                                        InSignal destinateion)
+                                        InSignal destination)
             : base(container, connection)
         {
             this.source = source;
-            this.destinateion = destinateion;
+            this.destination = destination;
         }
 
         private CommunicationPackage Container => (CommunicationPackage)AffectedContainer;
@@ -31,12 +31,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             Container.AddSignalConnection(Connection);
 
-            Connection.SetInSignalReference(destinateion);
+            Connection.SetInSignalReference(destination);
             Connection.SetOutSignalReference(source);
 
             // The in signal takes this connection as its only reference; an earlier one is not
             // saved, so undo leaves it reset.
-            destinateion.SetSignalConnectionReference(Connection);
+            destination.SetSignalConnectionReference(Connection);
             source.AddSignalConnectionReference(Connection);
         }
 
@@ -48,7 +48,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // The connection keeps its own InSignal and OutSignal references after undo. Only the
             // package and the signals drop it.
-            destinateion.ResetSignalConnectionReference();
+            destination.ResetSignalConnectionReference();
             source.RemoveSignalConnectionReference(Connection);
         }
     }

@@ -20,7 +20,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
         }
 
-        private PortGroup PortGroupp => (PortGroup)AffectedObject;
+        private PortGroup PortGroup => (PortGroup)AffectedObject;
 
         protected override void InternalExecute()
         {
@@ -29,13 +29,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             switch (AffectedContainer)
             {
                 case ApplicationProcess affectedProcess:
-                    affectedProcess.AddPortGroup(PortGroupp);
+                    affectedProcess.AddPortGroup(PortGroup);
                     break;
                 case SimulatorExtension affectedExtension:
-                    affectedExtension.AddPortGroup(PortGroupp);
+                    affectedExtension.AddPortGroup(PortGroup);
                     break;
                 case PortGroup affectedGroup:
-                    affectedGroup.AddPortGroup(PortGroupp);
+                    affectedGroup.AddPortGroup(PortGroup);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(AffectedContainer), AffectedContainer.GetType().Name);
@@ -43,8 +43,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // Parent and ParentProcess are set after the group is added. The process comes from
             // the container, so a group nested two levels deep still points at the top process.
-            PortGroupp.SetParent((IPortContainer)AffectedContainer);
-            PortGroupp.ParentProcess = ((IPortContainer)AffectedContainer).ParentProcess;
+            PortGroup.SetParent((IPortContainer)AffectedContainer);
+            PortGroup.ParentProcess = ((IPortContainer)AffectedContainer).ParentProcess;
         }
 
         protected override void InternalUndo()
@@ -52,13 +52,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             switch (AffectedContainer)
             {
                 case ApplicationProcess affectedProcess:
-                    affectedProcess.RemovePortGroup(PortGroupp);
+                    affectedProcess.RemovePortGroup(PortGroup);
                     break;
                 case SimulatorExtension affectedExtension:
-                    affectedExtension.RemovePortGroup(PortGroupp);
+                    affectedExtension.RemovePortGroup(PortGroup);
                     break;
                 case PortGroup affectedGroup:
-                    affectedGroup.RemovePortGroup(PortGroupp);
+                    affectedGroup.RemovePortGroup(PortGroup);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(AffectedContainer), AffectedContainer.GetType().Name);
@@ -66,8 +66,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // Both links are set to null on undo, not restored, so the group is taken to have been
             // unattached before Execute.
-            PortGroupp.SetParent(null);
-            PortGroupp.ParentProcess = null;
+            PortGroup.SetParent(null);
+            PortGroup.ParentProcess = null;
         }
     }
 }

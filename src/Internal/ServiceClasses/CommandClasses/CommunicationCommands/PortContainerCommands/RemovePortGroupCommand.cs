@@ -20,20 +20,20 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
         }
 
-        private PortGroup PortGroupp => (PortGroup)AffectedObject;
+        private PortGroup PortGroup => (PortGroup)AffectedObject;
 
         protected override void InternalExecute()
         {
             switch (AffectedContainer)
             {
                 case ApplicationProcess affectedProcess:
-                    affectedProcess.RemovePortGroup(PortGroupp);
+                    affectedProcess.RemovePortGroup(PortGroup);
                     break;
                 case SimulatorExtension affectedExtension:
-                    affectedExtension.RemovePortGroup(PortGroupp);
+                    affectedExtension.RemovePortGroup(PortGroup);
                     break;
                 case PortGroup affectedGroup:
-                    affectedGroup.RemovePortGroup(PortGroupp);
+                    affectedGroup.RemovePortGroup(PortGroup);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(AffectedContainer), AffectedContainer.GetType().Name);
@@ -41,8 +41,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // Clearing ParentProcess on the group alone leaves any ports and subgroups inside it
             // with the ParentProcess they already had.
-            PortGroupp.SetParent(null);
-            PortGroupp.ParentProcess = null;
+            PortGroup.SetParent(null);
+            PortGroup.ParentProcess = null;
         }
 
         protected override void InternalUndo()
@@ -50,13 +50,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             switch (AffectedContainer)
             {
                 case ApplicationProcess affectedProcess:
-                    affectedProcess.AddPortGroup(PortGroupp);
+                    affectedProcess.AddPortGroup(PortGroup);
                     break;
                 case SimulatorExtension affectedExtension:
-                    affectedExtension.AddPortGroup(PortGroupp);
+                    affectedExtension.AddPortGroup(PortGroup);
                     break;
                 case PortGroup affectedGroup:
-                    affectedGroup.AddPortGroup(PortGroupp);
+                    affectedGroup.AddPortGroup(PortGroup);
                     break;
                 default:
                     throw new ArgumentOutOfRangeException(nameof(AffectedContainer), AffectedContainer.GetType().Name);
@@ -64,8 +64,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
 
             // Relinks the group to the container it was removed from; ParentProcess is read from
             // that container at undo time.
-            PortGroupp.SetParent((IPortContainer)AffectedContainer);
-            PortGroupp.ParentProcess = ((IPortContainer)AffectedContainer).ParentProcess;
+            PortGroup.SetParent((IPortContainer)AffectedContainer);
+            PortGroup.ParentProcess = ((IPortContainer)AffectedContainer).ParentProcess;
         }
     }
 }
