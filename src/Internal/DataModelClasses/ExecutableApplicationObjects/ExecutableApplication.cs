@@ -123,15 +123,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.DataModelClasses.Exe
             get { return this.applicationProcesses; }
         }
 
-        /// <summary>
-        /// The name is spelled as in existing callers; renaming it would break them.
-        /// </summary>
-        internal void AddApplicationProcesse(IApplicationProcess applicationProcess)
+        internal void AddApplicationProcess(IApplicationProcess applicationProcess)
         {
             this.applicationProcesses.Add(applicationProcess);
         }
 
-        internal void RemoveApplicationProcesse(IApplicationProcess applicationProcess)
+        internal void RemoveApplicationProcess(IApplicationProcess applicationProcess)
         {
             this.applicationProcesses.Remove(applicationProcess);
         }

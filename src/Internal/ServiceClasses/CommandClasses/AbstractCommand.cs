@@ -159,25 +159,25 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         // <summary>
         // Executes the pre commands; register the command to current transaction
         // </summary>
-        // <param name="currentTrasaction">The current transaction</param>
-        internal void Execute( Transaction currentTrasaction )
+        // <param name="currentTransaction">The current transaction</param>
+        internal void Execute( Transaction currentTransaction )
         {
             // Pre commands run and are placed first, so the transaction holds them ahead of this
             // command and can undo them in reverse order.
             foreach ( AbstractCommand command in PreCommands )
             {
-                command.Execute( currentTrasaction );
+                command.Execute( currentTransaction );
             }
 
             InternalExecute();
 
             // The command is placed only after its own execute succeeded, so one that throws is
             // never recorded, though pre commands already run stay recorded.
-            currentTrasaction.PlaceCommand( this );
+            currentTransaction.PlaceCommand( this );
 
             foreach ( AbstractCommand command in PostCommands )
             {
-                command.Execute( currentTrasaction );
+                command.Execute( currentTransaction );
             }
             // The status is set only after the post commands, so if one of them throws, this
             // command stays NotExecuted while already placed in the transaction.

@@ -214,7 +214,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <summary>
         /// Copies the given EthIPConfiguraion and creates a new immutable version of it.
         /// </summary>
-        private static DataModelClasses.BusCommunication.ImmutableObjects.EthIPConfiguration CopyEthIpConfiguraion(IEthIPConfiguration oldIPConfiguration)
+        private static DataModelClasses.BusCommunication.ImmutableObjects.EthIPConfiguration CopyEthIpConfiguration(IEthIPConfiguration oldIPConfiguration)
         {
             // The address and router arrays are copied into fresh arrays so the copy does not
             // share mutable byte buffers with the source configuration.
@@ -240,7 +240,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // Select is lazy; the IP configurations are copied only when the constructor
             // enumerates the sequence.
-            return new DataModelClasses.BusCommunication.ImmutableObjects.EthVLanInterface(oldVLanInterface.IPConfigurations.Select(ipconfig => CopyEthIpConfiguraion(ipconfig)))
+            return new DataModelClasses.BusCommunication.ImmutableObjects.EthVLanInterface(oldVLanInterface.IPConfigurations.Select(ipconfig => CopyEthIpConfiguration(ipconfig)))
             {
                 Name = oldVLanInterface.Name,
                 HandleId = oldVLanInterface.HandleId,
@@ -262,7 +262,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             oldNetworkInterface.MacAddress.CopyTo(oldMAC, 0);
 
             return new DataModelClasses.BusCommunication.ImmutableObjects.EthNetworkInterface(
-                oldNetworkInterface.VLanInterfaces.Select(vlan => CopyEthVLanInterface(vlan)), oldNetworkInterface.IPConfigurations.Select(ipconfig => CopyEthIpConfiguraion(ipconfig)))
+                oldNetworkInterface.VLanInterfaces.Select(vlan => CopyEthVLanInterface(vlan)), oldNetworkInterface.IPConfigurations.Select(ipconfig => CopyEthIpConfiguration(ipconfig)))
             {
                 Name = oldNetworkInterface.Name,
                 HandleId = oldNetworkInterface.HandleId,

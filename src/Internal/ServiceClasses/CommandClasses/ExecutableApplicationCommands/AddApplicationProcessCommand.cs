@@ -49,7 +49,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // The process is set as its own ParentProcess, making it the root of its process
             // hierarchy.
-            ea.AddApplicationProcesse(ApplicationProcess);
+            ea.AddApplicationProcess(ApplicationProcess);
             ApplicationProcess.SetParent(ea);
             ApplicationProcess.ParentProcess = ApplicationProcess;
         }
@@ -57,7 +57,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <inheritdoc cref="AbstractCommand.InternalUndo"/>
         protected override void InternalUndo()
         {
-            ea.RemoveApplicationProcesse(ApplicationProcess);
+            ea.RemoveApplicationProcess(ApplicationProcess);
             ApplicationProcess.SetParent(oldParent);
             // The file references are read after removal, so Dispose can find the working
             // directory created while the command was in effect.

@@ -17,7 +17,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // These mirror the base arguments as settable properties; execute and undo use these
             // properties, not AffectedObject.
-            this.ExecuteableApplication = affectedContainer;
+            this.ExecutableApplication = affectedContainer;
             this.SimulatorExtension = toBeAddedObject;
         }
 
@@ -29,13 +29,13 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <summary>
         /// a reference of the <see cref="ExecutableApplication"/> which was inserted via constructor
         /// </summary>
-        public ExecutableApplication ExecuteableApplication { get; set; }
+        public ExecutableApplication ExecutableApplication { get; set; }
 
         /// <inheritdoc cref="AbstractCommand.InternalExecute"/>
         protected override void InternalExecute()
         {
-            this.ExecuteableApplication.AddSimulatorExtension(this.SimulatorExtension);
-            this.SimulatorExtension.SetParent(this.ExecuteableApplication);
+            this.ExecutableApplication.AddSimulatorExtension(this.SimulatorExtension);
+            this.SimulatorExtension.SetParent(this.ExecutableApplication);
             // The extension is set as its own ParentProcess, the same as for an added application
             // process.
             this.SimulatorExtension.ParentProcess = this.SimulatorExtension;
@@ -44,7 +44,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <inheritdoc cref="AbstractCommand.InternalUndo"/>
         protected override void InternalUndo()
         {
-            this.ExecuteableApplication.RemoveSimulatorExtension(this.SimulatorExtension);
+            this.ExecutableApplication.RemoveSimulatorExtension(this.SimulatorExtension);
             this.SimulatorExtension.SetParent(null);
             // Undo clears the parent and ParentProcess instead of restoring any earlier values.
             this.SimulatorExtension.ParentProcess = null;

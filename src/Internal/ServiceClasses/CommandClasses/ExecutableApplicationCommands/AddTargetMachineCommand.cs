@@ -24,7 +24,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         {
             // These properties, not AffectedObject, drive execute, undo and Dispose; replacing
             // them changes what gets removed or destroyed.
-            this.ExecuteableApplication = affectedContainer;
+            this.ExecutableApplication = affectedContainer;
             this.TargetMachine = toBeAddedObject;
         }
 
@@ -36,20 +36,20 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         /// <summary>
         /// Contains a reference of the <see cref="ExecutableApplication"/> which was inserted via constructor
         /// </summary>
-        public ExecutableApplication ExecuteableApplication { get; set; }
+        public ExecutableApplication ExecutableApplication { get; set; }
 
         /// <inheritdoc cref="AbstractCommand.InternalExecute"/>
         protected override void InternalExecute()
         {
             // Adds to the container first, then sets the parent.
-            this.ExecuteableApplication.AddTargetMachine(this.TargetMachine);
-            this.TargetMachine.SetParent(this.ExecuteableApplication);
+            this.ExecutableApplication.AddTargetMachine(this.TargetMachine);
+            this.TargetMachine.SetParent(this.ExecutableApplication);
         }
 
         /// <inheritdoc cref="AbstractCommand.InternalUndo"/>
         protected override void InternalUndo()
         {
-            this.ExecuteableApplication.RemoveTargetMachine(this.TargetMachine);
+            this.ExecutableApplication.RemoveTargetMachine(this.TargetMachine);
             // File references are captured after removal; a never-executed command leaves them
             // null, so Dispose deletes no folder.
             this.TargetMachine.SetParent(null);

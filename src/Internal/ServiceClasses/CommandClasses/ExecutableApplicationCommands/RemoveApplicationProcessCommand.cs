@@ -78,7 +78,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
             // The process's file references are read after it is detached. Dispose uses them later
             // to find the working folder to delete.
             ApplicationProcess.SetParent(null);
-            executableApplication.RemoveApplicationProcesse(ApplicationProcess);
+            executableApplication.RemoveApplicationProcess(ApplicationProcess);
             fileReferences = (ApplicationProcessFileReferences)ApplicationProcess.FileReferences;
         }
 
@@ -88,7 +88,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
         protected override void InternalUndo()
         {
             ApplicationProcess.SetParent(executableApplication);
-            executableApplication.AddApplicationProcesse(ApplicationProcess);
+            executableApplication.AddApplicationProcess(ApplicationProcess);
         }
 
         /// <summary>
@@ -107,12 +107,12 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.Comma
                 // folder that no longer exists is skipped too.
                 if (fileReferences?.WorkingDirectory != null)
                 {
-                    var workingDirecory = new DirectoryAccess(fileReferences.WorkingDirectory);
-                    if (workingDirecory.Exists)
+                    var workingDirectory = new DirectoryAccess(fileReferences.WorkingDirectory);
+                    if (workingDirectory.Exists)
                     {
                         // The delete is recursive (true), so the whole working folder and
                         // everything in it is removed.
-                        workingDirecory.Delete(true);
+                        workingDirectory.Delete(true);
                     }
                 }
             }
