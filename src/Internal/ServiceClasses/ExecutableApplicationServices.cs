@@ -348,7 +348,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
                 }
 
                 ApplicationProcessDeepCopyHelper.CopyApplicationProcess(
-                    (ExecutableApplication)this.ExecutableApplication,
+                    this.ExecutableApplication,
                     (ApplicationProcess)applicationProcess,
                     Path.Combine(this.applicationEnvironment.TemporaryDirectory.FullPath, Resources.VeosDataModelDirectoryName),
                     connectorDictionary,

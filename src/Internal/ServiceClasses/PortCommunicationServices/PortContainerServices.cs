@@ -17,7 +17,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
     {
         public PortContainerServices(IPortContainer simulationEntity,
                                      Transaction currentTransaction)
-            : base((INamedSimulationEntity)simulationEntity, currentTransaction)
+            : base(simulationEntity, currentTransaction)
         {
 
         }

@@ -72,7 +72,7 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.PortC
         {
             // Moving into the current parent does nothing, so no command is added to the
             // transaction. A disconnected instance has a null Connection and throws here.
-            if ((object)this.Connection.Parent != newContainer)
+            if (this.Connection.Parent != newContainer)
             {
                 var command = new MovePortConnectionCommand(this.Connection, (CommunicationPackage)newContainer);
                 command.Execute(this.CurrentTransaction);
