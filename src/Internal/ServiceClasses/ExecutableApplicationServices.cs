@@ -470,9 +470,9 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
             {
                 configuration.UseInitialValuesConfiguredInVeos = true;
             }
-            else if (existingVpu?.RuntimeConfiguration?.Value?.UseInitialValuesConfiguredInVeos is bool timeHandling)
+            else if (existingVpu?.RuntimeConfiguration?.Value?.UseInitialValuesConfiguredInVeos is bool useInitialValues)
             {
-                configuration.UseInitialValuesConfiguredInVeos = timeHandling;
+                configuration.UseInitialValuesConfiguredInVeos = useInitialValues;
             }
             else
             {
@@ -541,8 +541,8 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses
                 {
                     // Splits further by default baud rate, so each protocol and rate pair gets its
                     // own cluster and channel lookup.
-                    var connectorGroup2 = connectorGroup.GroupBy(g1 => g1.BusConnectorSettings.DefaultBaudRate);
-                    foreach (var grp in connectorGroup2)
+                    var connectorsByBaudRate = connectorGroup.GroupBy(g1 => g1.BusConnectorSettings.DefaultBaudRate);
+                    foreach (var grp in connectorsByBaudRate)
                     {   
                         ConnectAllBusConnectors(grp, connectorGroup.Key, grp.Key);
                     }

@@ -55,8 +55,8 @@ internal class BusClusterServices : NamedEntityServices, IBusClusterServices
         if (!BusCluster.Channels.Contains(busChannel.Id))
         {
             // The cast assumes the channel is the internal BusChannel type.
-            var sbpCommand = new AddBusChannelCommand(BusCluster, (BusChannel)busChannel);
-            sbpCommand.Execute(CurrentTransaction);
+            var command = new AddBusChannelCommand(BusCluster, (BusChannel)busChannel);
+            command.Execute(CurrentTransaction);
         }
         else
         {
@@ -76,8 +76,8 @@ internal class BusClusterServices : NamedEntityServices, IBusClusterServices
         // invalid-id message naming IBusCluster.Channels.
         if (BusCluster.Channels.Contains(busChannel.Id))
         {
-            var sbpCommand = new RemoveBusChannelCommand(BusCluster, (BusChannel)busChannel);
-            sbpCommand.Execute(CurrentTransaction);
+            var command = new RemoveBusChannelCommand(BusCluster, (BusChannel)busChannel);
+            command.Execute(CurrentTransaction);
         }
         else
         {

@@ -44,12 +44,12 @@ internal class BusConnectorChannelServices : ServicesBase, IBusConnectorChannelS
                 // through the disconnect before the previous link.
                 if (connector.ChannelReference.HasValue)
                 {
-                    var sbpCommand = new SetBusConnectorReferenceCommand(connector, null);
-                    sbpCommand.Execute(CurrentTransaction);
+                    var disconnectCommand = new SetBusConnectorReferenceCommand(connector, null);
+                    disconnectCommand.Execute(CurrentTransaction);
                 }
 
-                var sbpCommand2 = new SetBusConnectorReferenceCommand(connector, channel);
-                sbpCommand2.Execute(CurrentTransaction);
+                var connectCommand = new SetBusConnectorReferenceCommand(connector, channel);
+                connectCommand.Execute(CurrentTransaction);
             }
         }
         else
@@ -65,8 +65,8 @@ internal class BusConnectorChannelServices : ServicesBase, IBusConnectorChannelS
         // request is reported as invalid service usage.
         if (connector.ChannelReference.HasValue && connector.ChannelReference.Value == channel)
         {
-            var sbpCommand2 = new SetBusConnectorReferenceCommand(connector, null);
-            sbpCommand2.Execute(CurrentTransaction);
+            var disconnectCommand = new SetBusConnectorReferenceCommand(connector, null);
+            disconnectCommand.Execute(CurrentTransaction);
         }
         else
         {

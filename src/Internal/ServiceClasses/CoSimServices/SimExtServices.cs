@@ -25,11 +25,11 @@ namespace torneTec.Veos.Components.ModelController.Internal.ServiceClasses.CoSim
 
         private readonly PortContainerServices portContainerServices;
 
-        internal SimExtServices(SimulatorExtension applicationProcess, Transaction currentTransaction)
-            : base(applicationProcess, currentTransaction)
+        internal SimExtServices(SimulatorExtension simulatorExtension, Transaction currentTransaction)
+            : base(simulatorExtension, currentTransaction)
         {
-            portContainerServices = new PortContainerServices(applicationProcess, currentTransaction);
-            busServices = new BusConnectorContainerServices(applicationProcess, currentTransaction);
+            portContainerServices = new PortContainerServices(simulatorExtension, currentTransaction);
+            busServices = new BusConnectorContainerServices(simulatorExtension, currentTransaction);
         }
 
         /// <summary>

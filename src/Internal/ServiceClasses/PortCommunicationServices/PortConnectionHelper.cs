@@ -169,8 +169,8 @@ internal class PortConnectionHelper
         addCommunicationPackageCommand.Execute(currentTransaction);
 
         // The standard communication package has to be of type standard
-        SetCommunicationTypeUpdateNameAndProtocolCommand createCommunicationPackage = new((CommunicationPackage)communicationPackage, (ExecutableApplication)exec, CommunicationPackageType.Standard);
-        createCommunicationPackage.Execute(currentTransaction);
+        SetCommunicationTypeUpdateNameAndProtocolCommand setTypeCommand = new((CommunicationPackage)communicationPackage, (ExecutableApplication)exec, CommunicationPackageType.Standard);
+        setTypeCommand.Execute(currentTransaction);
 
         return communicationPackage;
     }
@@ -187,8 +187,8 @@ internal class PortConnectionHelper
         addCommunicationPackageCommand.Execute(currentTransaction);
 
         // The new communication package is user created and UpdateNameAndProtocol
-        SetCommunicationTypeUpdateNameAndProtocolCommand createCommunicationPackage = new(communicationPackage, (ExecutableApplication)exec, CommunicationPackageType.User);
-        createCommunicationPackage.Execute(currentTransaction);
+        SetCommunicationTypeUpdateNameAndProtocolCommand setTypeCommand = new(communicationPackage, (ExecutableApplication)exec, CommunicationPackageType.User);
+        setTypeCommand.Execute(currentTransaction);
 
         SetCommunicationPackageProtocolCommand setProtocolCommand = new(communicationPackage, protocol);
         setProtocolCommand.Execute(currentTransaction);
